@@ -446,7 +446,7 @@ public class playerController : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D other)
     {
         // Every collision resets position except with a push block that has not moved yet.
-        if (!other.gameObject.GetComponent<pushBlock>() || other.gameObject.GetComponent<pushBlock>().blockMoved)
+        if (!other.gameObject.GetComponent<movableBlock>() || other.gameObject.GetComponent<movableBlock>().blockMoved)
         {
             FixPosition();
         }
