@@ -19,7 +19,7 @@ public static class Scene
     /// <summary>Builds the main scene; clickToMove picks the d-pad control scheme.</summary>
     public static void Build(bool clickToMove)
     {
-        Host.BuildScene(() => Main(clickToMove));
+        Host.BuildScene(() => MainScene(clickToMove));
     }
 
     // ---- small builders -------------------------------------------------------------------
@@ -118,7 +118,7 @@ public static class Scene
 
     // ---- the main scene -------------------------------------------------------------------
 
-    static void Main(bool clickToMove)
+    static void MainScene(bool clickToMove)
     {
         GameObject prompt, enemyBar, bossBar, gameOver, floating, coin, shop, questUI, itemIcon, toolTip, slot;
         Prefabs(out prompt, out enemyBar, out bossBar, out gameOver, out floating, out coin, out shop, out questUI, out itemIcon, out toolTip, out slot);
