@@ -611,13 +611,7 @@ public static class Scene
         Add<Animator>(spikes).runtimeAnimatorController = sa;
         Add<trapDamage>(spikes);
 
-        GameObject shooter = Obj("ArrowShooter", new Vector3(6, -10, 0), o);
-        Sprite(shooter, "shooter");
-        Audio(shooter, "twang");
-        var arrows = Add<arrowShooter>(shooter);
-        arrows.direction = 3;
-        arrows.images = new[] { UnityEngine.Sprite.Create("shooterIdle"), UnityEngine.Sprite.Create("shooterWarning") };
-        arrows.projectile = Arrow();
+        Shooter(o, 6, -10);
 
         Wall(null, o, 10, -10, 1, 1);
         Wall(null, o, 16, -10, 1, 1);
@@ -671,6 +665,7 @@ public static class Scene
         health.flashLength = 0.3f;
         var damage = Add<enemyDamageController>(e);
         damage.enemyDamageAmount = 6;
+        Box(e, 1.2f, 1.2f, true);
         return e;
     }
 
@@ -710,6 +705,17 @@ public static class Scene
         }
     }
 
+    static void Shooter(GameObject parent, float x, float y)
+    {
+        GameObject shooter = Obj("ArrowShooter", new Vector3(x, y, 0), parent);
+        Sprite(shooter, "shooter");
+        Audio(shooter, "twang");
+        var arrows = Add<arrowShooter>(shooter);
+        arrows.direction = 3;
+        arrows.images = new[] { UnityEngine.Sprite.Create("shooterIdle"), UnityEngine.Sprite.Create("shooterWarning") };
+        arrows.projectile = Arrow();
+    }
+
     static GameObject Arrow()
     {
         GameObject a = Host.Prefab("Arrow");
@@ -746,6 +752,7 @@ public static class Scene
         cut.events.Add(new CutSceneEvent { text = talk.gameObject });
         cut.events.Add(new CutSceneEvent { timeLine = true });
         cut.events.Add(new CutSceneEvent { animatedObject = statue, animationToPlay = 1 });
+        Shooter(o, -20, -14);
 
         return new Levels
         {
@@ -864,8 +871,8 @@ public static class Scene
     static GameObject Centipede()
     {
         GameObject root = Host.Prefab("CentipedeRoot");
-        root.transform.position = new Vector3(-12, -8, 0);
-        GameObject head = Enemy("Centipede", -12, -8, root);
+        root.transform.position = new Vector3(18, 2, 0);
+        GameObject head = Enemy("Centipede", 18, 2, root);
         var states = new AnimatorController("centipedeIdle");
         foreach (string d in new[] { "Right", "Left", "Up", "Down" }) states.State("centipedeAnimation" + d);
         head.GetComponent<Animator>().runtimeAnimatorController = states;
@@ -880,7 +887,7 @@ public static class Scene
         GameObject piece = Host.Prefab("CentipedeBody");
         piece.tag = "enemy";
         Sprite(piece, "centipedeBody");
-        Box(piece, 0.8f, 0.8f, false);
+        Box(piece, 0.2f, 0.2f, false);
         var pieceHealth = Add<enemyHealthManager>(piece);
         pieceHealth.enemyMaxHealth = 10;
         pieceHealth.xpToGive = 5;

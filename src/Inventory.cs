@@ -47,7 +47,7 @@ public class Inventory : MonoBehaviour
             // A stackable item already held only counts up.
             ItemData data = FindItemData(id);
             data.amount++;
-            data.GetComponentInChildren<TextMeshProUGUI>().text = data.amount.ToString();
+            data.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = data.amount.ToString();
         }
         else
         {
@@ -81,7 +81,7 @@ public class Inventory : MonoBehaviour
                 {
                     data.amount--;
                     // A single item shows no count.
-                    data.GetComponentInChildren<TextMeshProUGUI>().text = data.amount > 1 ? data.amount.ToString() : "";
+                    data.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = data.amount > 1 ? data.amount.ToString() : "";
                 }
                 else
                 {

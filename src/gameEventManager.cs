@@ -91,6 +91,13 @@ public class gameEventManager : MonoBehaviour
 
     public IEnumerator TeleportToStage()
     {
+        // The fade runs on this manager: the prompt that starts it is gone before it ends.
+        StartCoroutine(Teleport());
+        yield break;
+    }
+
+    IEnumerator Teleport()
+    {
         screenFader fader = FindObjectOfType<screenFader>();
         yield return StartCoroutine(fader.FadeToBlack());
         levelManager.levelMan.StageSelector(0);

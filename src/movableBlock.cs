@@ -9,17 +9,23 @@ public class movableBlock : MonoBehaviour
 {
     public bool blockMoved;
     public float tileSize = 1;
-    // Indexed by sensor number 1 to 4; entry 0 is unused.
-    private bool[] blockedSides = new bool[5];
+    // What stands on each side, indexed by sensor number 1 to 4; entry 0 is unused. A sensor
+    // reports blocked as something enters and free as it leaves, so the reports are counted.
+    private int[] blockers = new int[5];
 
     public void TriggerEnteredVertical(int trigger, bool blocked)
     {
-        blockedSides[trigger] = blocked;
+        Count(trigger, blocked);
     }
 
     public void TriggerEnteredHorizontal(int trigger, bool blocked)
     {
-        blockedSides[trigger] = blocked;
+        Count(trigger, blocked);
+    }
+
+    void Count(int trigger, bool blocked)
+    {
+        blockers[trigger] = Mathf.Max(0, blockers[trigger] + (blocked ? 1 : -1));
     }
 
     void OnCollisionEnter2D(Collision2D other)
@@ -41,7 +47,7 @@ public class movableBlock : MonoBehaviour
                 direction = offset.y > 0 ? Vector3.up : Vector3.down;
                 farSide = offset.y > 0 ? 1 : 4;
             }
-            if (!blockedSides[farSide])
+            if (blockers[farSide] == 0)
             {
                 transform.position += direction * tileSize;
                 blockMoved = true;

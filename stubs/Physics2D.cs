@@ -97,6 +97,17 @@ namespace UnityEngine
                 Send(pair.Key.Item1, pair.Key.Item2, pair.Value, old.ContainsKey(pair.Key) ? "Stay" : "Enter");
         }
 
+        /// <summary>Destroyed colliders end their contacts at once, while their objects can still be read.</summary>
+        internal static void EndContacts(ICollection<Collider2D> gone)
+        {
+            foreach (var pair in new List<KeyValuePair<(Collider2D, Collider2D), bool>>(contacts))
+            {
+                if (!gone.Contains(pair.Key.Item1) && !gone.Contains(pair.Key.Item2)) continue;
+                contacts.Remove(pair.Key);
+                Send(pair.Key.Item1, pair.Key.Item2, pair.Value, "Exit");
+            }
+        }
+
         static void Send(Collider2D a, Collider2D b, bool trigger, string phase)
         {
             if (trigger)

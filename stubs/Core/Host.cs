@@ -331,6 +331,8 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            if (obj is GameObject dying) Physics2D.EndContacts(dying.GetComponentsInChildren<Collider2D>(true));
+            else if (obj is Collider2D collider) Physics2D.EndContacts(new[] { collider });
             if (obj is GameObject go)
             {
                 go.transform.parentRef?.children.Remove(go.transform);
