@@ -168,8 +168,8 @@ public class EnemyTests : Play
         Assert.True(m.GetBool("attacking") && d.GetBool("attacking"));
         var orbs = UnityEngine.Object.FindObjectsOfType<enemyDamageController>().Where(o => o.destroyOnHit).ToList();
         Assert.Equal(8, orbs.Count(o => Vector3.Distance(o.transform.position, dragon.position) < 3));
-        Assert.False(d.transform.Find("Laser").gameObject.activeSelf);
-        bool laser = m.transform.Find("Laser").gameObject.activeSelf;
+        Assert.False(d.transform.GetChild(0).gameObject.activeSelf);
+        bool laser = m.transform.GetChild(0).gameObject.activeSelf;
         Assert.True(laser ^ orbs.Any(o => Vector3.Distance(o.transform.position, mage.position) < 3));
     }
 

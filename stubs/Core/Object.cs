@@ -145,8 +145,6 @@ namespace UnityEngine
             else Host.Deactivated(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
@@ -235,7 +233,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObjectRef.transform; } }
         public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
         public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
-        public bool CompareTag(string t) { return gameObjectRef.tag == t; }
 
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
@@ -263,7 +260,7 @@ namespace UnityEngine
         public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NonSerialized] internal Transform parentRef;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
@@ -279,19 +276,11 @@ namespace UnityEngine
             set { localPosition = parentRef == null ? value : value - parentRef.position; }
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Transform parent { get { return parentRef; } set { SetParent(value); } }
         public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
-
-        public Transform Find(string childName)
-        {
-            foreach (Transform c in children) if (c.name == childName) return c;
-            return null;
-        }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -305,9 +294,5 @@ namespace UnityEngine
         }
     }
 
-    public class RectTransform : Transform
-    {
-        public Vector2 sizeDelta;
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = value; } }
-    }
+    public class RectTransform : Transform { }
 }

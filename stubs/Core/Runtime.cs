@@ -27,7 +27,7 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
     }
 
-    public enum KeyCode { None, A, D, S, W, Z, UpArrow, DownArrow, LeftArrow, RightArrow, Space, Return, Escape }
+    public enum KeyCode { None, A, D, S, W, Z, UpArrow, DownArrow }
 
     public static class Input
     {
@@ -114,7 +114,6 @@ namespace UnityEngine
         {
             return values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : fallback;
         }
-        public static void DeleteAll() { values.Clear(); }
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
