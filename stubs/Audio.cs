@@ -34,8 +34,6 @@ namespace UnityEngine
             startTime = Time.timeAsDouble;
         }
 
-        public void Stop() { started = false; }
-
         public bool isPlaying
         {
             get

@@ -11,7 +11,6 @@ namespace Cinemachine
 
     public class CinemachineVirtualCamera : MonoBehaviour
     {
-        public int m_Priority = 10;
         // 5, the stand-in Camera's own default size.
         public LensSettings m_Lens = new LensSettings { OrthographicSize = 5f };
         public Transform Follow;
@@ -19,13 +18,11 @@ namespace Cinemachine
 
     public class CinemachineBrain : MonoBehaviour
     {
-        // Called by the host only while the brain is enabled. The live virtual camera is the active,
-        // enabled one with the highest priority (the first made, on a tie).
+        // Called by the host only while the brain is enabled; the live virtual camera is the first
+        // active one.
         void LateUpdate()
         {
-            CinemachineVirtualCamera live = null;
-            foreach (CinemachineVirtualCamera vCam in FindObjectsOfType<CinemachineVirtualCamera>())
-                if (vCam.enabled && (live == null || vCam.m_Priority > live.m_Priority)) live = vCam;
+            CinemachineVirtualCamera live = FindObjectOfType<CinemachineVirtualCamera>();
             if (live == null) return;
             if (live.Follow != null)
             {
