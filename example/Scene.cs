@@ -627,7 +627,7 @@ public static class Scene
         GameObject room = Obj("EnemyRoom", new Vector3(-20, 0, 0), o);
         Box(room, 10, 10, true);
         var clear = Add<triggerEnemyDeath>(room);
-        GameObject roomDoor = Wall("RoomDoor", o, -14.5f, 0, 1, 2);
+        GameObject roomDoor = Wall("RoomDoor", o, -20, -6, 1, 1);
         GameObject reward = Tagged("RoomReward", "healthPickUp", o, -20, 0);
         reward.SetActive(false);
         clear.triggers.Add(new TriggeredObject { activated = true, triggeredObject = roomDoor });

@@ -360,6 +360,7 @@ namespace UnityEngine
         {
             string name = pendingScene;
             pendingScene = null;
+            Physics2D.Reset();
             foreach (GameObject go in SceneObjects())
                 if (go.transform.parentRef == null && !go.keepOnLoad) DestroyNow(go);
             objects.RemoveAll(o => o.destroyed);
