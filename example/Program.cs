@@ -91,14 +91,21 @@ public static class Example
             case "touch": Touch(F(w[1]), F(w[2]), F(w[3])); break;
             case "tap": Touch(F(w[1]), F(w[2]), 0); break;
             case "click": Touch(Input.mousePosition.x, Input.mousePosition.y, 0); break;
-            case "ui": if (!Host.Click(rest)) throw new ArgumentException("no active UI object named " + rest); break;
-            case "hover": if (!Host.Hover(rest)) throw new ArgumentException("no active UI object named " + rest); break;
-            case "drag": if (!Host.Drag(w[1], w[2])) throw new ArgumentException("no active objects named " + w[1] + " and " + w[2]); break;
+            case "ui": UiEvent(Host.Click(rest), rest); break;
+            case "hover": UiEvent(Host.Hover(rest), rest); break;
+            case "drag": UiEvent(Host.Drag(w[1], w[2]), w[1] + " and " + w[2]); break;
             case "inspect": return Inspect(rest);
             case "state": return Status() + "\n" + Details();
             default: throw new ArgumentException("unknown command");
         }
         return Status();
+    }
+
+    // A UI event is taken within a frame, as the event system does.
+    static void UiEvent(bool taken, string name)
+    {
+        if (!taken) throw new ArgumentException("no active UI object named " + name + " takes that");
+        Host.Step();
     }
 
     static void Touch(float x, float y, float seconds)
@@ -134,7 +141,7 @@ public static class Example
             s.Append(" dialogue=\"" + who + dialogueManager.dman.dText.text + "\"");
         }
         string prompt = Shown("Prompt");
-        if (prompt != "") s.Append(" prompt=\"" + prompt + "\"");
+        if (prompt != "") s.Append(" prompt=\"" + string.Join(" ", prompt.Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries)) + "\"");
         return s.ToString();
     }
 
@@ -145,7 +152,9 @@ public static class Example
         {
             Item item = Inventory.inv.items[i];
             if (item.ID == -1) continue;
-            ItemData data = Inventory.inv.slots[i].GetComponentInChildren<ItemData>() ?? Inventory.inv.slots[i].transform.GetChild(0).GetComponent<ItemData>();
+            ItemData[] icons = Inventory.inv.slots[i].GetComponentsInChildren<ItemData>(true);
+            if (icons.Length == 0) continue;
+            ItemData data = icons[0];
             s.Append(" [" + i + "] " + item.Title + (data.amount > 1 ? " x" + data.amount : "") + (data.isEquiped ? " (equipped)" : ""));
         }
         s.Append("\n  attack=" + playerAttackTypes.pat.attackNumber + " armor=" + playerStats.pStats.armor + " damageBonus=" + playerStats.pStats.damageBonus);
@@ -170,6 +179,7 @@ public static class Example
                 case Button b: s.Append("\n  button interactable=" + b.interactable); break;
                 case Camera cam: s.Append("\n  camera size=" + cam.orthographicSize + " rect=" + cam.rect); break;
                 case Renderer r: s.Append("\n  material=" + r.sharedMaterial?.name); break;
+                case AudioSource a: s.Append("\n  audio clip=" + a.clip?.name + " volume=" + a.volume + (a.isPlaying ? " playing" : "")); break;
                 case Collider2D col: s.Append("\n  collider " + (col.enabled ? "on" : "off")); break;
                 case MonoBehaviour m when m.GetType().Assembly == typeof(playerController).Assembly: s.Append("\n  " + Fields(m)); break;
             }
