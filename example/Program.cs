@@ -94,7 +94,7 @@ public static class Example
             case "ui": UiEvent(Host.Click(rest), rest); break;
             case "hover": UiEvent(Host.Hover(rest), rest); break;
             case "drag": UiEvent(Host.Drag(w[1], w[2]), w[1] + " and " + w[2]); break;
-            case "inspect": return Inspect(rest);
+            case "inspect": return Inspect(rest) + "\n" + Status();
             case "state": return Status() + "\n" + Details();
             default: throw new ArgumentException("unknown command");
         }
