@@ -9,12 +9,11 @@ namespace UnityEngine
         public float maxAngularVelocity = 7f;
         public Vector3 angularVelocity;
 
-        // The body's rotation is not applied (the stand-in Transform keeps rotations as plain angles),
-        // and mass and inertia count as 1.
+        // As the game calls it, with ForceMode.Acceleration: the torque is applied for this frame.
+        // The body's rotation is not applied.
         public void AddRelativeTorque(Vector3 torque, ForceMode mode)
         {
-            bool continuous = mode == ForceMode.Force || mode == ForceMode.Acceleration;
-            angularVelocity = angularVelocity + (continuous ? torque * Time.deltaTime : torque);
+            angularVelocity = angularVelocity + torque * Time.deltaTime;
             float magnitude = angularVelocity.magnitude;
             if (magnitude > maxAngularVelocity && magnitude > 0f)
                 angularVelocity = angularVelocity * (maxAngularVelocity / magnitude);

@@ -128,29 +128,14 @@ namespace UnityEngine.UI
 
     public class Graphic : Behaviour
     {
-        static Shader defaultShader;
-
         public Color color = Color.white;
-        Material m_Material;
-        [NonSerialized] Material defaultMaterial;
+        [NonSerialized] Material material;
 
-        // Without an assigned material each graphic makes its own from the default UI shader.
-        public virtual Material material
+        // Each graphic draws with its own material of the default UI shader.
+        public virtual Material materialForRendering
         {
-            get
-            {
-                if (m_Material != null) return m_Material;
-                if (defaultMaterial == null)
-                {
-                    if (defaultShader == null) defaultShader = Shader.CreateHidden("UI/Default");
-                    defaultMaterial = new Material(defaultShader) { name = "Default UI Material" };
-                }
-                return defaultMaterial;
-            }
-            set { m_Material = value; }
+            get { return material ?? (material = new Material(Shader.CreateHidden("UI/Default")) { name = "Default UI Material" }); }
         }
-
-        public virtual Material materialForRendering { get { return material; } }
     }
 
     public class Image : Graphic
