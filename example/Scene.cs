@@ -236,6 +236,7 @@ public static class Scene
         auto.typewriterText = new[] { "Misha wakes up on the first floor.", "Find the way down!" };
 
         Extras();
+        Choice(ge);
 
         GameObject lm = Obj("LevelManager", Vector3.zero);
         var level = Add<levelManager>(lm);
@@ -243,6 +244,29 @@ public static class Scene
         level.canvas = Canvas;
         level.inventoryGroup = group;
         level.levels = new[] { StageZero(questUI, shop), StageOne() };
+    }
+
+    // The dialogue choice is a scene object: it holds the canvas, and its buttons resume the game.
+    static void Choice(gameEventManager ge)
+    {
+        GameObject sign = Obj("Signpost", new Vector3(12, 8, 0));
+        Sprite(sign, "signpost");
+        Box(sign, 1, 1, true);
+        var choice = Add<dialogueChoice>(sign);
+        choice.canvas = Canvas;
+        choice.questionString = "Lower the bridge?";
+        choice.prompt = Ui("ChoicePrompt", sign, false);
+        choice.textDisplay = Text("ChoiceQuestion", choice.prompt);
+        choice.yesButton = Button("ChoiceYes", choice.prompt, choice, "YesChoice");
+        choice.noButton = Button("ChoiceNo", choice.prompt, choice, "NoChoice");
+        foreach (GameObject b in new[] { choice.yesButton, choice.noButton })
+        {
+            b.GetComponent<Button>().onClick.AddPersistentListener(choice.prompt, "SetActive", false);
+            b.GetComponent<Button>().onClick.AddPersistentListener(ge, "PauseEverything");
+        }
+        choice.activatedObject = Obj("Bridge", new Vector3(12, 10, 0));
+        Sprite(choice.activatedObject, "bridge");
+        choice.activatedObject.SetActive(false);
     }
 
     static Toggle Toggle(string name, GameObject parent, Object target, string method)
@@ -543,20 +567,6 @@ public static class Scene
         keeper.isShop = true;
         keeper.triggerID = 7;
         keeper.shopPopUp = shop;
-
-        GameObject sign = Obj("Signpost", new Vector3(12, 8, 0), o);
-        var choice = Add<dialogueChoice>(sign);
-        choice.canvas = Canvas;
-        choice.questionString = "Lower the bridge?";
-        choice.textDisplay = Text("ChoiceQuestion", sign);
-        choice.prompt = Ui("ChoicePrompt", sign);
-        choice.yesButton = Button("ChoiceYes", choice.prompt, choice, "YesChoice");
-        choice.noButton = Button("ChoiceNo", choice.prompt, choice, "NoChoice");
-        foreach (GameObject b in new[] { choice.yesButton, choice.noButton })
-            b.GetComponent<Button>().onClick.AddPersistentListener(choice.prompt, "SetActive", false);
-        choice.activatedObject = Obj("Bridge", new Vector3(12, 10, 0), o);
-        Sprite(choice.activatedObject, "bridge");
-        choice.activatedObject.SetActive(false);
 
         GameObject block = Obj("PushBlock", new Vector3(15, 8, 0), o);
         Sprite(block, "block");

@@ -28,7 +28,7 @@ public class dialogueChoice : MonoBehaviour {
     {
     }
 	
-    void OnColliderEnter2D(Collider2D other)
+    void OnTriggerEnter2D(Collider2D other)
     {
         if (other.tag == "playerAttackHitBox")
         {

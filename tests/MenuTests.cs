@@ -97,11 +97,17 @@ public class MenuTests : Play
     {
         Start();
         Assert.Same(Scene.Canvas.transform, Find("Signpost").transform.parent);
+        Assert.False(On("ChoicePrompt"));
+        Put(12, 7);
+        Do("tap 640 600");
+        Wait(0.3f);
         Assert.Equal("Lower the bridge?", Text("ChoiceQuestion"));
+        Assert.True(Paused);
         Assert.False(On("Bridge"));
         Ui("ChoiceYes");
         Assert.True(On("Bridge"));
         Assert.False(On("ChoicePrompt"));
+        Assert.False(Paused);
     }
 
     [Fact]
