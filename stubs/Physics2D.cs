@@ -97,29 +97,30 @@ namespace UnityEngine
                 Send(pair.Key.Item1, pair.Key.Item2, pair.Value, old.ContainsKey(pair.Key) ? "Stay" : "Enter");
         }
 
-        /// <summary>Destroyed colliders end their contacts at once, while their objects can still be read.</summary>
+        /// <summary>Colliders about to be destroyed end their contacts at once, while their objects can
+        /// still be read; the side that stays gets the Exit message.</summary>
         internal static void EndContacts(ICollection<Collider2D> gone)
         {
             foreach (var pair in new List<KeyValuePair<(Collider2D, Collider2D), bool>>(contacts))
             {
-                if (!gone.Contains(pair.Key.Item1) && !gone.Contains(pair.Key.Item2)) continue;
+                var (a, b) = pair.Key;
+                if (!gone.Contains(a) && !gone.Contains(b)) continue;
                 contacts.Remove(pair.Key);
-                Send(pair.Key.Item1, pair.Key.Item2, pair.Value, "Exit");
+                if (!gone.Contains(a)) Tell(a, b, pair.Value, "Exit");
+                if (!gone.Contains(b)) Tell(b, a, pair.Value, "Exit");
             }
         }
 
         static void Send(Collider2D a, Collider2D b, bool trigger, string phase)
         {
-            if (trigger)
-            {
-                Host.SendMessage(a.gameObject, "OnTrigger" + phase + "2D", b);
-                Host.SendMessage(b.gameObject, "OnTrigger" + phase + "2D", a);
-            }
-            else if (phase != "Stay")
-            {
-                Host.SendMessage(a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a });
-                Host.SendMessage(b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b });
-            }
+            Tell(a, b, trigger, phase);
+            Tell(b, a, trigger, phase);
+        }
+
+        static void Tell(Collider2D to, Collider2D other, bool trigger, string phase)
+        {
+            if (trigger) Host.SendMessage(to.gameObject, "OnTrigger" + phase + "2D", other);
+            else if (phase != "Stay") Host.SendMessage(to.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = other, otherCollider = to });
         }
 
         /// <summary>The nearest non-trigger collider along the ray, leaving out those that hold the origin.</summary>

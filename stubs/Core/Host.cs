@@ -319,6 +319,13 @@ namespace UnityEngine
         {
             var due = pendingDestroy.FindAll(p => p.at <= Time.timeAsDouble + 1e-6);
             pendingDestroy.RemoveAll(p => p.at <= Time.timeAsDouble + 1e-6);
+            var gone = new HashSet<Collider2D>();
+            foreach (var (obj, _) in due)
+            {
+                if (obj is GameObject go) gone.UnionWith(go.GetComponentsInChildren<Collider2D>(true));
+                else if (obj is Collider2D c) gone.Add(c);
+            }
+            if (gone.Count > 0) Physics2D.EndContacts(gone);
             foreach (var (obj, _) in due) DestroyNow(obj);
             if (due.Count > 0)
             {
@@ -331,8 +338,6 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
-            if (obj is GameObject dying) Physics2D.EndContacts(dying.GetComponentsInChildren<Collider2D>(true));
-            else if (obj is Collider2D collider) Physics2D.EndContacts(new[] { collider });
             if (obj is GameObject go)
             {
                 go.transform.parentRef?.children.Remove(go.transform);
