@@ -661,6 +661,15 @@ public static class Scene
         };
     }
 
+    static enemyHealthManager Health(GameObject enemy, int max, int xp)
+    {
+        var health = Add<enemyHealthManager>(enemy);
+        health.enemyMaxHealth = max;
+        health.xpToGive = xp;
+        health.flashLength = 0.3f;
+        return health;
+    }
+
     static GameObject Slime(float x, float y)
     {
         GameObject e = Enemy("Slime", x, y);
@@ -669,10 +678,7 @@ public static class Scene
         move.moveSpeedTop = 2;
         move.timeBetweenMove = 1;
         move.detectRange = 5;
-        var health = Add<enemyHealthManager>(e);
-        health.enemyMaxHealth = 10;
-        health.xpToGive = 10;
-        health.flashLength = 0.3f;
+        Health(e, 10, 10);
         var damage = Add<enemyDamageController>(e);
         damage.enemyDamageAmount = 6;
         Box(e, 1.2f, 1.2f, true);
@@ -797,10 +803,7 @@ public static class Scene
         states.State("jumping").When("jumping", true);
         Add<Animator>(body).runtimeAnimatorController = states;
         Add<enemyMovement>(body).isBoss = true;
-        var health = Add<enemyHealthManager>(body);
-        health.enemyMaxHealth = 60;
-        health.xpToGive = 60;
-        health.flashLength = 0.3f;
+        var health = Health(body, 60, 60);
         health.isBoss = true;
         health.isJumper = true;
         var damage = Add<enemyDamageController>(body);
@@ -818,10 +821,7 @@ public static class Scene
         Add<Rigidbody2D>(frog);
         Box(frog, 1.6f, 1.6f, false);
         Audio(frog, "croak");
-        var health = Add<enemyHealthManager>(frog);
-        health.enemyMaxHealth = 40;
-        health.xpToGive = 40;
-        health.flashLength = 0.3f;
+        var health = Health(frog, 40, 40);
         health.isBoss = true;
         var boss = Add<enemyBossFrog>(frog);
         boss.damage = 8;
@@ -849,10 +849,7 @@ public static class Scene
         states.State("attack").When("attacking", true);
         states.Find("idle").When("attackPrep", false).When("attacking", false);
         caster.GetComponent<Animator>().runtimeAnimatorController = states;
-        var health = Add<enemyHealthManager>(caster);
-        health.enemyMaxHealth = 20;
-        health.xpToGive = 20;
-        health.flashLength = 0.3f;
+        var health = Health(caster, 20, 20);
         health.isSubObject = true;
         var mage = Add<enemyMage>(caster);
         mage.dragon = dragon;
@@ -886,10 +883,7 @@ public static class Scene
         var states = new AnimatorController("centipedeIdle");
         foreach (string d in new[] { "Right", "Left", "Up", "Down" }) states.State("centipedeAnimation" + d);
         head.GetComponent<Animator>().runtimeAnimatorController = states;
-        var health = Add<enemyHealthManager>(head);
-        health.enemyMaxHealth = 30;
-        health.xpToGive = 25;
-        health.flashLength = 0.3f;
+        Health(head, 30, 25);
         Add<enemyDamageController>(head).enemyDamageAmount = 6;
         var snake = Add<snakeMonster>(head);
         snake.bodyCount = 3;
@@ -898,10 +892,7 @@ public static class Scene
         piece.tag = "enemy";
         Sprite(piece, "centipedeBody");
         Box(piece, 0.2f, 0.2f, false);
-        var pieceHealth = Add<enemyHealthManager>(piece);
-        pieceHealth.enemyMaxHealth = 10;
-        pieceHealth.xpToGive = 5;
-        pieceHealth.flashLength = 0.3f;
+        Health(piece, 10, 5);
         snake.bodyPiece = piece;
         return root;
     }

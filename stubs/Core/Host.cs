@@ -21,7 +21,6 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
         static string pendingScene;
         static int nextOrder, phase, updatePhase;
         static bool loading;
@@ -35,12 +34,11 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); tickers.Clear(); pendingStarts.Clear(); coroutines.Clear();
-            pendingDestroy.Clear(); sceneBuilders.Clear(); Errors.Clear();
+            pendingDestroy.Clear(); Errors.Clear();
             pendingScene = null; ActiveScene = "main";
             Time.Reset();
             Input.Reset();
             Physics2D.Reset();
-            Resources.assets.Clear();
             Shader.known.Clear();
             PlayerPrefs.Reload();
         }
@@ -63,7 +61,6 @@ namespace UnityEngine
                 if (!mb.awoken && Runnable(mb)) Wake(mb);
         }
 
-        public static void RegisterScene(string name, Action build) { sceneBuilders[name] = build; }
         internal static void RequestScene(string name) { pendingScene = name; }
 
         internal static void Register(GameObject go) { go.order = nextOrder++; objects.Add(go); }
@@ -371,8 +368,8 @@ namespace UnityEngine
             objects.RemoveAll(o => o.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             tickers.RemoveAll(t => t.destroyed);
+            // No other scene is built here: the game has left for it.
             ActiveScene = name;
-            if (sceneBuilders.TryGetValue(name, out Action build)) BuildScene(build);
         }
     }
 

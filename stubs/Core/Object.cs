@@ -30,7 +30,6 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static void Destroy(Object obj) { Host.ScheduleDestroy(obj, 0); }
-        public static void Destroy(Object obj, float t) { Host.ScheduleDestroy(obj, t); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -161,11 +160,6 @@ namespace UnityEngine
             foreach (Component c in components) if (c is T t && !c.destroyed) return t;
             return default;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>()
         {
             var list = new List<T>();
@@ -235,7 +229,6 @@ namespace UnityEngine
         public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
 
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }

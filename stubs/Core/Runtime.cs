@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         static double now;
         public static float deltaTime { get; private set; } = 0.02f;
-        public static float fixedDeltaTime { get { return Host.StepSeconds; } }
         public static float time { get { return (float)now; } }
         public static double timeAsDouble { get { return now; } }
         public static int frameCount { get; private set; }
@@ -85,7 +84,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string version { get; set; } = "";
-        public static string dataPath { get; set; } = AppContext.BaseDirectory;
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "save");
     }
@@ -123,13 +121,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
-        /// <summary>Host: makes an asset known under a Resources path.</summary>
-        public static void Add(string path, Object asset) { assets[path] = asset; }
-        public static T Load<T>(string path) where T : Object
-        {
-            return assets.TryGetValue(path, out Object o) ? o as T : null;
-        }
+        // The game ships no Resources assets here, so every path is missing.
+        public static T Load<T>(string path) where T : Object { return null; }
     }
 
     public static class Handheld
