@@ -174,16 +174,26 @@ public static class Example
             {
                 case SpriteRenderer r: s.Append("\n  sprite=" + r.sprite + " color=" + r.color + (r.flipX ? " flipX" : "") + (r.enabled ? "" : " hidden")); break;
                 case TMP_Text t: s.Append("\n  text=\"" + t.text + "\" color=" + t.color); break;
-                case Image i: s.Append("\n  image color=" + (Color32)i.color + " material=" + i.materialForRendering.name); break;
+                case Image i: s.Append("\n  image color=" + (Color32)i.color + " material=" + Material(i.materialForRendering)); break;
                 case Slider sl: s.Append("\n  slider " + sl.minValue + ".." + sl.maxValue + " value=" + sl.value); break;
                 case Button b: s.Append("\n  button interactable=" + b.interactable); break;
                 case Camera cam: s.Append("\n  camera size=" + cam.orthographicSize + " rect=" + cam.rect); break;
-                case Renderer r: s.Append("\n  material=" + r.sharedMaterial?.name); break;
+                case Renderer r: s.Append("\n  material=" + Material(r.sharedMaterial)); break;
+                case Animator an: s.Append("\n  animator"); foreach (var p in an.Parameters) s.Append(" " + p.Key + "=" + p.Value); break;
+                case Rigidbody rb: s.Append("\n  rigidbody angularVelocity=" + rb.angularVelocity); break;
                 case AudioSource a: s.Append("\n  audio clip=" + a.clip?.name + " volume=" + a.volume + (a.isPlaying ? " playing" : "")); break;
                 case Collider2D col: s.Append("\n  collider " + (col.enabled ? "on" : "off")); break;
                 case MonoBehaviour m when m.GetType().Assembly == typeof(playerController).Assembly: s.Append("\n  " + Fields(m)); break;
             }
         }
+        return s.ToString();
+    }
+
+    static string Material(Material m)
+    {
+        if (m == null) return "";
+        var s = new StringBuilder(m.name);
+        foreach (var v in m.Values) s.Append(" " + v.Key + "=" + v.Value);
         return s.ToString();
     }
 

@@ -586,7 +586,11 @@ public static class Scene
         // Row y = -4.
         GameObject boy = Obj("Boy", new Vector3(-2, -4, 0), o);
         Sprite(boy, "boy");
-        Add<Animator>(boy);
+        // Unity keeps an Animator's parameters only when a controller declares them.
+        var boyMoves = new AnimatorController("idle");
+        boyMoves.State("walk").When("isWalking", true);
+        boyMoves.Find("idle").When("isWalking", false);
+        Add<Animator>(boy).runtimeAnimatorController = boyMoves;
         Add<boyController>(boy);
         var boyFollow = Add<delayedFollowPlayer>(boy);
         boyFollow.speed = 2.5f;

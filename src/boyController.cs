@@ -27,13 +27,12 @@ public class boyController : MonoBehaviour
             // x stays
             if (Mathf.Abs(tempSpeed.x) > Mathf.Abs(tempSpeed.y))
             {
-                // Direction comes from whether |x| grows or shrinks, not from the sign of the
-                // change: x going from -2 to -3 sets input_x to 1.
-                if (Mathf.Abs(transform.localPosition.x) > Mathf.Abs(lastTransform.x))
+                // Direction comes from the sign of the change.
+                if (transform.localPosition.x > lastTransform.x)
                 {
                     anim.SetFloat("input_x", 1.0f);
                 }
-                else if (Mathf.Abs(transform.localPosition.x) < Mathf.Abs(lastTransform.x))
+                else if (transform.localPosition.x < lastTransform.x)
                 {
                     anim.SetFloat("input_x", -1f);
                 }
@@ -42,12 +41,12 @@ public class boyController : MonoBehaviour
             // y stays
             else
             {
-                // Growing |y| gives input_y -1; equal |dx| and |dy| also land in this branch.
-                if (Mathf.Abs(transform.localPosition.y) > Mathf.Abs(lastTransform.y))
+                // Falling y gives input_y -1; equal |dx| and |dy| also land in this branch.
+                if (transform.localPosition.y < lastTransform.y)
                 {
                     anim.SetFloat("input_y", -1f);
                 }
-                else if (Mathf.Abs(transform.localPosition.y) < Mathf.Abs(lastTransform.y))
+                else if (transform.localPosition.y > lastTransform.y)
                 {
                     anim.SetFloat("input_y", 1f);
                 }

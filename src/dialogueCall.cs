@@ -92,7 +92,7 @@ public class dialogueCall : MonoBehaviour {
             if (!findClue && !dialogueManager.dman.dialogueActive)
                 TextDisplay(other);
             else if (Input.GetMouseButtonUp(0)) {
-                if (UIManager.uiMan.vibrateOn) {
+                if (UIManager.uiMan.vibrateOn.isOn) {
                     Handheld.Vibrate();
                 }
                 sfxController.sfxCon.SwitchTrack(2);

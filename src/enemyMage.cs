@@ -22,8 +22,7 @@ public class enemyMage : MonoBehaviour
 
     void FixedUpdate()
     {
-		// Because of the OR, a living mage keeps acting even while the game is paused.
-		if (gameEventManager.geMan.pauseToggle == false || GetComponentInChildren<enemyHealthManager>().enemyCurrentHealth > 0)
+		if (gameEventManager.geMan.pauseToggle == false && GetComponentInChildren<enemyHealthManager>().enemyCurrentHealth > 0)
 		{
 
 			// Each cycle runs through idle with following, then a three-second prep, then an

@@ -138,10 +138,9 @@ public class enemyMovement : MonoBehaviour
 		if (!isBoss && distance <= detectRange)
 		{
 			nextMove = target.position;
-			// Comparing absolute coordinates means the axis choice depends on which side of the
-			// origin each one sits; the sign of the movement comes later from nextMove.
-			float tempX = Mathf.Abs(nextMove.x) - Mathf.Abs(this.transform.position.x);
-			float tempY = Mathf.Abs(nextMove.y) - Mathf.Abs(this.transform.position.y);
+			// The larger gap picks the axis; the sign of the movement comes later from nextMove.
+			float tempX = Mathf.Abs(nextMove.x - this.transform.position.x);
+			float tempY = Mathf.Abs(nextMove.y - this.transform.position.y);
 			if (tempY == 0)
 			{
 				MoveTowardPlayerX();
@@ -228,17 +227,17 @@ public class enemyMovement : MonoBehaviour
 		if (other.gameObject.tag != "Player")
 		{
 			spaceFree = true;
-			// Negates the facing direction, which is input minus twice input; note that this sets
-			// a raw vector and not a position.
-			nextMove = new Vector3(enemyAnim.GetFloat("input_x") - enemyAnim.GetFloat("input_x") * 2, enemyAnim.GetFloat("input_y") - enemyAnim.GetFloat("input_y") * 2, 0);
+			// Negates the facing direction, which is input minus twice input, one step back from
+			// where the enemy stands.
+			nextMove = this.transform.position + new Vector3(enemyAnim.GetFloat("input_x") - enemyAnim.GetFloat("input_x") * 2, enemyAnim.GetFloat("input_y") - enemyAnim.GetFloat("input_y") * 2, 0);
 		}
-		if (other.gameObject.tag == "Enemy")
+		if (other.gameObject.tag == "enemy")
 		{
 			// A heavy mass while touching keeps enemies from shoving one another; it is reset to 1
 			// when they separate.
 			other.rigidbody.mass = 1000;
 		}
-		if (other.gameObject.tag == "Player" || other.gameObject.tag == "Enemy" || other.gameObject.tag == "playerAttackHitBox")
+		if (other.gameObject.tag == "Player" || other.gameObject.tag == "enemy" || other.gameObject.tag == "playerAttackHitBox")
 		{
 			enemyKnockBack();
 		}
@@ -246,7 +245,7 @@ public class enemyMovement : MonoBehaviour
 
 	private void OnCollisionExit2D(Collision2D other)
 	{
-		if (other.gameObject.tag == "Enemy")
+		if (other.gameObject.tag == "enemy")
 		{
 			other.rigidbody.mass = 1;
 		}

@@ -277,10 +277,6 @@ public class playerController : MonoBehaviour
     //New movement script for the tap and swipe movement. No longer uses a virtual joystick. 
     public void StandardMove()
     {
-        if (Input.GetMouseButtonUp(0))
-        {
-            dpadTimer = 1.25f;
-        }
         // Steps only when the player already stands on the target tile and the press has been held
         // past the tap window.
         if (Input.GetMouseButton(0) && transform.position == pos && dpadTimer < 1)
@@ -383,6 +379,10 @@ public class playerController : MonoBehaviour
                 }
             }
             StartCoroutine(PlayerAttack());
+        }
+        else if (Input.GetMouseButtonUp(0))
+        {
+            dpadTimer = 1.25f;
         }
 
         if (transform.position != pos)

@@ -79,6 +79,9 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetTrigger(string name) { triggers.Add(name); }
 
+        /// <summary>Host: the parameter values the scripts have set, as the Inspector lists them.</summary>
+        public IEnumerable<KeyValuePair<string, object>> Parameters { get { return parameters; } }
+
         public void Play(string stateName)
         {
             AnimatorState s = runtimeAnimatorController?.Find(stateName);

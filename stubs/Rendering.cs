@@ -73,6 +73,12 @@ namespace UnityEngine
         public float GetFloat(int nameID) { return values.TryGetValue(nameID, out float v) ? v : 0f; }
         public int GetInt(string name) { return (int)GetFloat(name); }
         public int GetInt(int nameID) { return (int)GetFloat(nameID); }
+
+        /// <summary>Host: the values set on this material, by property name, as the Inspector lists them.</summary>
+        public IEnumerable<KeyValuePair<string, float>> Values
+        {
+            get { foreach (var pair in values) yield return new KeyValuePair<string, float>(Shader.PropertyName(pair.Key), pair.Value); }
+        }
     }
 
     public sealed class Shader : Object
@@ -104,6 +110,12 @@ namespace UnityEngine
                 if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1;
                 return id;
             }
+        }
+
+        internal static string PropertyName(int id)
+        {
+            lock (ids) foreach (var pair in ids) if (pair.Value == id) return pair.Key;
+            return null;
         }
     }
 

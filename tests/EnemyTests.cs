@@ -48,6 +48,27 @@ public class EnemyTests : Play
     }
 
     [Fact]
+    public void SlimeChasesAlongItsLargerGap_BumpingASlimeKnocksBothBack_BumpingAWallTurnsItBackAStep()
+    {
+        Start();
+        enemyMovement slime = Slime(false).GetComponent<enemyMovement>(), elite = Slime(true).GetComponent<enemyMovement>();
+        Put(-14, -1);
+        for (int i = 0; i < 100 && slime.transform.position == new Vector3(-18, -2, 0); i++) Wait(0.02f);
+        Wait(0.2f);
+        Assert.Equal(-2, slime.transform.position.y);
+        Assert.True(slime.transform.position.x > -18);
+        float x = slime.transform.position.x;
+        elite.transform.position = slime.transform.position + new Vector3(0.7f, 0, 0);
+        Wait(0.02f);
+        Assert.Equal(x - 0.5f, slime.transform.position.x, 3);
+        Assert.Equal(1000, elite.GetComponent<Rigidbody2D>().mass);
+        Wait(1);
+        slime.transform.position = new Vector3(-20.8f, -6, 0);
+        Wait(0.02f);
+        Assert.Equal(new Vector3(-21.8f, -6, 0), slime.nextMove);
+    }
+
+    [Fact]
     public void HitSlimeFlashesShowsBarAndDeathGivesXpKillAndQuestProgress()
     {
         Start();
@@ -92,7 +113,7 @@ public class EnemyTests : Play
         Vector3 d = T("Dragon").position;
         Put(d.x, d.y + 1.5f);
         hp = HP;
-        for (int i = 0; i < 250 && HP == hp; i++) Wait(0.02f);
+        for (int i = 0; i < 500 && HP == hp; i++) Wait(0.02f);
         Wait(0.02f);
         Assert.Equal(hp - Scaled(5, 2, 1.2f), HP);
         int orbs = UnityEngine.Object.FindObjectsOfType<enemyDamageController>().Count(o => o.destroyOnHit);
@@ -163,6 +184,12 @@ public class EnemyTests : Play
         Assert.True(mage.position.x > -12 && dragon.position.x < 12);
         Assert.Equal(8, mage.position.y);
         Animator m = Find("Mage").GetComponent<Animator>(), d = Find("Dragon").GetComponent<Animator>();
+        gameEventManager.geMan.PauseEverything();
+        Wait(10);
+        Assert.False(m.GetBool("attackPrep") || m.GetBool("attacking") || m.transform.GetChild(0).gameObject.activeSelf);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<enemyDamageController>(), o => o.destroyOnHit);
+        gameEventManager.geMan.PauseEverything();
+        Wait(4.2f);
         Assert.True(m.GetBool("attackPrep") && d.GetBool("attackPrep"));
         Wait(3);
         Assert.True(m.GetBool("attacking") && d.GetBool("attacking"));
@@ -253,7 +280,7 @@ public class EnemyTests : Play
         Assert.Equal(6, Slime(false).GetComponent<enemyDamageController>().enemyDamageAmount);
         Assert.Equal(9, Slime(true).GetComponent<enemyDamageController>().enemyDamageAmount);
         Floor2();
-        Wait(3);
+        Wait(7.2f);
         var dmg = UnityEngine.Object.FindObjectsOfType<enemyDamageController>();
         int Of(string n) => dmg.First(c => c.name.StartsWith(n)).enemyDamageAmount;
         Assert.Equal(Scaled(6, 2, 1.2f), Of("Centipede"));

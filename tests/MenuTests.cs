@@ -93,6 +93,28 @@ public class MenuTests : Play
     }
 
     [Fact]
+    public void ClueVibratesOnlyWithVibrateToggleOn()
+    {
+        var log = new System.IO.StringWriter();
+        var was = System.Console.Out;
+        System.Console.SetOut(log);
+        try
+        {
+            foreach (bool on in new[] { false, true })
+            {
+                Start(dpad: true);
+                if (on) Ui("VibrateToggle");
+                Put(12, -4);
+                Wait(0.1f);
+                Do("click");
+                Assert.True(Talking);
+                Assert.Equal(on, log.ToString().Contains("(the phone vibrates)"));
+            }
+        }
+        finally { System.Console.SetOut(was); }
+    }
+
+    [Fact]
     public void ChoiceShowsQuestionUnderCanvasAndYesSwitchesBridgeOn()
     {
         Start();

@@ -36,6 +36,7 @@ public class PlayerTests : Play, IDisposable
     {
         Start();
         Do("touch 1000 200 1.1");
+        Assert.False(HitBox(0));
         GameObject trail = Find("FingerTrail(Clone)");
         Assert.Equal(PlayerAt.x + 12, trail.transform.position.x, 0.5);
         Assert.Equal(-5.33, trail.transform.position.y, 0.05);
@@ -117,6 +118,7 @@ public class PlayerTests : Play, IDisposable
         Wait(1.2f);
         Assert.Null(Find("Bark"));
         Assert.False(Ge.pauseToggle);
+        Do("tap 640 700"); // the walk's release came while paused: this tap still walks
         Do("tap 640 700");
         Wait(0.3f);
         Assert.NotNull(Find("Flames(Clone)"));
@@ -180,7 +182,7 @@ public class PlayerTests : Play, IDisposable
         Assert.Equal(2, statTracker.st.coins);
         Assert.Null(Find("Coin"));
         Put(6, 0);
-        Do("touch 1000 360 0.6");
+        Do("touch 1000 360 0.5");
         Assert.Equal("Checkpoint", Status);
         Assert.Equal(2, PlayerPrefs.GetInt("coins"));
         Put(15, 0);

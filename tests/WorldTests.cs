@@ -104,6 +104,7 @@ public class WorldTests : Play
         Wait(2);
         Assert.NotNull(Find("LockedDoor"));
         Put(1, 8);
+        Do("tap 280 360"); // the walk's release came while paused: this tap still walks
         Do("tap 280 360");
         Wait(0.5f);
         Assert.Equal("Rusty Key", Inventory.inv.items[0].Title);
@@ -175,6 +176,9 @@ public class WorldTests : Play
         Wait(3);
         Assert.True(Vector3.Distance(boy.transform.position, PlayerAt) < 0.5f);
         Assert.Equal(1f, boy.GetComponent<Animator>().GetFloat("input_x"));
+        Walk("left", 3);
+        Wait(3);
+        Assert.Equal(-1f, boy.GetComponent<Animator>().GetFloat("input_x"));
     }
 
     [Fact]
