@@ -174,7 +174,7 @@ public static class Example
             {
                 case SpriteRenderer r: s.Append("\n  sprite=" + r.sprite + " color=" + r.color + (r.flipX ? " flipX" : "") + (r.enabled ? "" : " hidden")); break;
                 case TMP_Text t: s.Append("\n  text=\"" + t.text + "\" color=" + t.color); break;
-                case Image i: s.Append("\n  image color=" + (Color32)i.color + " material=" + Material(i.materialForRendering)); break;
+                case Image i: s.Append("\n  image sprite=" + i.sprite + " color=" + (Color32)i.color + " material=" + Material(i.materialForRendering)); break;
                 case Slider sl: s.Append("\n  slider " + sl.minValue + ".." + sl.maxValue + " value=" + sl.value); break;
                 case Button b: s.Append("\n  button interactable=" + b.interactable); break;
                 case Camera cam: s.Append("\n  camera size=" + cam.orthographicSize + " rect=" + cam.rect); break;

@@ -12,25 +12,22 @@ namespace UnityEngine.Analytics
 
         public static void AdComplete(bool rewarded, string network = null, string placementId = null, IDictionary<string, object> eventData = null)
         {
-            Write("AdComplete", rewarded, network, placementId);
+            Write("AdComplete", rewarded);
         }
 
         public static void AdSkip(bool rewarded, string network = null, string placementId = null, IDictionary<string, object> eventData = null)
         {
-            Write("AdSkip", rewarded, network, placementId);
+            Write("AdSkip", rewarded);
         }
 
         public static void AdOffer(bool rewarded, string network = null, string placementId = null, IDictionary<string, object> eventData = null)
         {
-            Write("AdOffer", rewarded, network, placementId);
+            Write("AdOffer", rewarded);
         }
 
-        static void Write(string eventName, bool rewarded, string network, string placementId)
+        static void Write(string eventName, bool rewarded)
         {
-            string line = "Analytics: " + eventName + " rewarded=" + (rewarded ? "true" : "false");
-            if (network != null) line += " network=" + network;
-            if (placementId != null) line += " placement=" + placementId;
-            Console.WriteLine(line);
+            Console.WriteLine("Analytics: " + eventName + " rewarded=" + (rewarded ? "true" : "false"));
         }
     }
 }

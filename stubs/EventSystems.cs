@@ -6,7 +6,6 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position;
         public GameObject pointerDrag;
-        public PointerEventData() { }
     }
 
     public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
@@ -18,10 +18,9 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
         internal virtual Vector2 Size { get { return Vector2.zero; } }
-        internal Vector2 Center { get { return (Vector2)transform.position + offset; } }
+        internal Vector2 Center { get { return transform.position; } }
         internal bool Contains(Vector2 p)
         {
             Vector2 c = Center, h = Size / 2f;
@@ -38,7 +37,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
         public GameObject gameObject { get { Rigidbody2D rb = rigidbody; return rb != null ? rb.gameObject : collider.gameObject; } }
         public Transform transform { get { return gameObject.transform; } }
@@ -49,8 +47,6 @@ namespace UnityEngine
         public Collider2D collider;
         public Vector2 point;
         public float distance;
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
@@ -120,7 +116,7 @@ namespace UnityEngine
         static void Tell(Collider2D to, Collider2D other, bool trigger, string phase)
         {
             if (trigger) Host.SendMessage(to.gameObject, "OnTrigger" + phase + "2D", other);
-            else if (phase != "Stay") Host.SendMessage(to.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = other, otherCollider = to });
+            else if (phase != "Stay") Host.SendMessage(to.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = other });
         }
 
         /// <summary>The nearest non-trigger collider along the ray, leaving out those that hold the origin.</summary>

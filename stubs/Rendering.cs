@@ -64,15 +64,9 @@ namespace UnityEngine
             foreach (var pair in source.values) values[pair.Key] = pair.Value;
         }
 
-        // Ints are kept as floats, so a value set as one kind reads back as the other.
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
+        // Ints are kept as floats.
         public void SetFloat(int nameID, float value) { values[nameID] = value; }
         public void SetInt(string name, int value) { SetFloat(Shader.PropertyToID(name), value); }
-        public void SetInt(int nameID, int value) { SetFloat(nameID, value); }
-        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
-        public float GetFloat(int nameID) { return values.TryGetValue(nameID, out float v) ? v : 0f; }
-        public int GetInt(string name) { return (int)GetFloat(name); }
-        public int GetInt(int nameID) { return (int)GetFloat(nameID); }
 
         /// <summary>Host: the values set on this material, by property name, as the Inspector lists them.</summary>
         public IEnumerable<KeyValuePair<string, float>> Values
@@ -125,12 +119,7 @@ namespace UnityEngine
         public Font() { }
     }
 
-    public enum TextAnchor
-    {
-        UpperLeft, UpperCenter, UpperRight,
-        MiddleLeft, MiddleCenter, MiddleRight,
-        LowerLeft, LowerCenter, LowerRight
-    }
+    public enum TextAnchor { MiddleCenter = 4 }
 
     // Adding one also adds a MeshRenderer to the object (see GameObject.AddComponent).
     public sealed class TextMesh : Component
@@ -138,16 +127,12 @@ namespace UnityEngine
         public string text = "";
         public Color color = Color.white;
         public int fontSize;
-        public TextAnchor anchor = TextAnchor.UpperLeft;
+        public TextAnchor anchor;
         public Font font;
     }
 }
 
 namespace UnityEngine.Rendering
 {
-    public enum CompareFunction
-    {
-        Disabled = 0, Never = 1, Less = 2, Equal = 3, LessEqual = 4,
-        Greater = 5, NotEqual = 6, GreaterEqual = 7, Always = 8
-    }
+    public enum CompareFunction { NotEqual = 6 }
 }

@@ -2,7 +2,7 @@
 // torque only changes the angular velocity the script reads back.
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Acceleration }
 
     public sealed class Rigidbody : Component
     {

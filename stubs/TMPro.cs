@@ -3,19 +3,14 @@ using UnityEngine;
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions
-    {
-        TopLeft, Top, TopRight,
-        Left, Center, Right,
-        BottomLeft, Bottom, BottomRight
-    }
+    public enum TextAlignmentOptions { Center = 4 }
 
     public class TMP_Text : Behaviour
     {
         public string text = "";
         public Color color = Color.white;
         public float fontSize = 36f;
-        public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
+        public TextAlignmentOptions alignment;
     }
 
     public class TextMeshProUGUI : TMP_Text { }

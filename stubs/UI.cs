@@ -8,7 +8,6 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>A call set up in the Inspector: a method by name on an object, with an optional stored argument.</summary>
     [Serializable]
@@ -102,23 +101,7 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        [NonSerialized] List<UnityAction<T0>> listeners;
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            if (listeners == null) listeners = new List<UnityAction<T0>>();
-            listeners.Add(call);
-        }
-
-        /// <summary>Clears the listeners added from script; the persistent calls stay, as in Unity.</summary>
-        public void RemoveAllListeners() { listeners?.Clear(); }
-
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent(true, arg0);
-            if (listeners == null) return;
-            foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
-        }
+        public void Invoke(T0 arg0) { InvokePersistent(true, arg0); }
     }
 }
 

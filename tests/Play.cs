@@ -6,8 +6,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class Play
+public abstract class Play : IDisposable
 {
+    /// <summary>Every test fails when a script logged an error.</summary>
+    public void Dispose() { Assert.Empty(Host.Errors); }
+
     protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "misha-tests", Guid.NewGuid().ToString("N"));
 
     protected void Start(bool dpad = false) { Example.Start(dpad, 1, SaveDir); }

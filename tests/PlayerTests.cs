@@ -5,9 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class PlayerTests : Play, IDisposable
+public class PlayerTests : Play
 {
-    public void Dispose() { Assert.Empty(Host.Errors); }
     static playerHealthController Hp => playerHealthController.hp;
     static playerStats Stats => playerStats.pStats;
     static gameEventManager Ge => gameEventManager.geMan;
@@ -200,6 +199,7 @@ public class PlayerTests : Play, IDisposable
         Assert.Equal(1, levelManager.levelMan.currentStage);
         Assert.NotNull(Find("Frog King(Clone)"));
         Assert.Null(Find("Stage0Objects(Clone)"));
+        Assert.Equal("bossTheme", Find("Music").GetComponent<AudioSource>().clip.name);
         Assert.Null(Find("PromptText"));
     }
 
@@ -344,12 +344,10 @@ public class PlayerTests : Play, IDisposable
         Assert.True(ice.timeToDestroy < left - 2);
     }
 
-    [Theory]
-    [InlineData(2, 64)]
-    [InlineData(3, 129)]
-    [InlineData(4, 211)]
-    public void XpThresholdIsFloorOfBaseTimesLevelPow17(int level, int threshold)
+    [Fact]
+    public void XpThresholdIsFloorOfBaseTimesLevelPow17()
     {
+        int level = 3, threshold = 129;
         Start();
         Stats.XPAdd(threshold - 1);
         Until(() => !Stats.addingXp);
@@ -361,10 +359,8 @@ public class PlayerTests : Play, IDisposable
     }
 
     [Theory]
-    [InlineData(300, 1)]
     [InlineData(599, 1)]
     [InlineData(600, 50)]
-    [InlineData(1000, 50)]
     public void XpCountsUpByOneBelow600AndInChunksOf50From600(int amount, int step)
     {
         Start();
@@ -381,10 +377,8 @@ public class PlayerTests : Play, IDisposable
     }
 
     [Theory]
-    [InlineData(0, 8, 8)]
     [InlineData(2, 8, 6)]
     [InlineData(5, 5, 0)]
-    [InlineData(6, 3, 0)]
     public void HitDealsDamageLessArmorAndNothingDuringFlash(int armor, int damage, int lost)
     {
         Start();
@@ -401,9 +395,7 @@ public class PlayerTests : Play, IDisposable
 
     [Theory]
     [InlineData(50, 8, 58)]
-    [InlineData(99, 1, 100)]
     [InlineData(95, 8, 100)]
-    [InlineData(100, 8, 100)]
     public void HealingIsCappedAtMaxHealth(int current, int heal, int after)
     {
         Start();

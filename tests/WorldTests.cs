@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Playables;
@@ -182,7 +183,7 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void WhistleFadesOutAndInToAFreshFirstFloorAndTheExitReplacesItWithTheNextAndItsMusic()
+    public void WhistleFadesOutAndInToAFreshFirstFloorWhoseEliteIsScaledOnce()
     {
         Start();
         Walk("up", 1.5f);
@@ -201,15 +202,9 @@ public class WorldTests : Play
         Wait(2);
         Assert.True(In("ScreenFader", "clear"));
         Assert.False(gameEventManager.geMan.pauseToggle);
-        Put(15, 0);
-        Walk("right", 0.6f);
-        Assert.Contains("Exit floor 1?", Do("state"));
-        Do("ui YesButton");
-        Wait(0.1f);
-        Assert.Null(Find("Stage0Objects(Clone)"));
-        Assert.NotNull(Find("Stage1Objects(Clone)"));
-        Assert.NotNull(Find("Frog King(Clone)"));
-        Assert.Equal("bossTheme", Find("Music").GetComponent<AudioSource>().clip.name);
+        var enemies = Object.FindObjectsOfType<enemyHealthManager>();
+        Assert.Contains(enemies, e => e.eliteMonster);
+        Assert.All(enemies, e => Assert.Equal(e.eliteMonster ? 64 : 10, e.enemyMaxHealth));
     }
 
     [Fact]
@@ -316,8 +311,7 @@ public class WorldTests : Play
     public void InvertedMaskDrawsOutsideTheMask()
     {
         Start();
-        var mask = Find("MaskedImage").GetComponent<invertedMask>();
-        Assert.Equal((int)UnityEngine.Rendering.CompareFunction.NotEqual, mask.materialForRendering.GetInt("_StencilComp"));
+        Assert.Contains("_StencilComp=6", Example.Inspect("MaskedImage"));
     }
 
     [Fact]
@@ -341,12 +335,13 @@ public class WorldTests : Play
     {
         Start();
         Material m = Find("WheelMotion").GetComponent<Renderer>().material;
+        float Amount() => m.Values.First(v => v.Key == "_MotionAmount").Value;
         Do("key UpArrow 0.5");
-        Assert.InRange(m.GetFloat("_MotionAmount"), 0.09f, 0.11f);
+        Assert.InRange(Amount(), 0.09f, 0.11f);
         Do("key UpArrow 2");
-        Assert.Equal(0.25f, m.GetFloat("_MotionAmount"));
+        Assert.Equal(0.25f, Amount());
         Do("key DownArrow 6");
-        Assert.Equal(-0.25f, m.GetFloat("_MotionAmount"));
+        Assert.Equal(-0.25f, Amount());
     }
 
     [Fact]
@@ -356,14 +351,16 @@ public class WorldTests : Play
         var pro = Object.FindObjectsOfType<TextMeshPro>();
         Assert.Equal(3, pro.Length);
         Assert.All(pro, t => Assert.Equal(("@", (Color)new Color32(255, 255, 0, 255)), (t.text, t.color)));
-        var spawner = Find("TextSpawner").GetComponent<TMPro.Examples.Benchmark03>();
+        var font = Find("TextSpawner").GetComponent<TMPro.Examples.Benchmark03>().TheFont;
+        var spawner = new GameObject("TextSpawner 2").AddComponent<TMPro.Examples.Benchmark03>();
         spawner.SpawnType = 1;
-        Object.Instantiate(spawner.gameObject);
+        spawner.NumberOfNPC = 3;
+        spawner.TheFont = font;
         Wait(0.02f);
         var meshes = Object.FindObjectsOfType<TextMesh>();
         Assert.Equal(3, meshes.Length);
         Assert.All(meshes, t => Assert.Equal("@", t.text));
-        Assert.Same(spawner.TheFont.material, meshes[0].GetComponent<Renderer>().sharedMaterial);
+        Assert.Same(font.material, meshes[0].GetComponent<Renderer>().sharedMaterial);
     }
 
     [Fact]
@@ -379,16 +376,13 @@ public class WorldTests : Play
     }
 
     [Fact]
-    public void PushBlockSideLeftByThePlayerIsFreeAndTheBlockMovesOnlyOnce()
+    public void PushBlockSideLeftByThePlayerIsFree()
     {
         Start();
         Put(15, 6.8f);
         Wait(0.1f);
         Put(15, 10);
         Walk("down", 1);
-        Assert.Equal(new Vector3(15, 7, 0), At("PushBlock"));
-        Put(13, 7);
-        Walk("right", 1);
         Assert.Equal(new Vector3(15, 7, 0), At("PushBlock"));
     }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine
         static readonly List<Component> tickers = new List<Component>();
         static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(Object obj, double at)> pendingDestroy = new List<(Object, double)>();
+        static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static string pendingScene;
         static int nextOrder, phase, updatePhase;
@@ -145,7 +145,6 @@ namespace UnityEngine
         public static void Step()
         {
             Time.BeginFrame(StepSeconds);
-            Input.BeginFrame();
             RunStarts();
             phase++;
             CallAll("FixedUpdate");
@@ -306,24 +305,24 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object obj, float delay)
+        internal static void ScheduleDestroy(Object obj)
         {
             if (ReferenceEquals(obj, null)) return;
-            pendingDestroy.Add((obj, Time.timeAsDouble + delay));
+            pendingDestroy.Add(obj);
         }
 
         static void ProcessDestroys()
         {
-            var due = pendingDestroy.FindAll(p => p.at <= Time.timeAsDouble + 1e-6);
-            pendingDestroy.RemoveAll(p => p.at <= Time.timeAsDouble + 1e-6);
+            var due = new List<Object>(pendingDestroy);
+            pendingDestroy.Clear();
             var gone = new HashSet<Collider2D>();
-            foreach (var (obj, _) in due)
+            foreach (Object obj in due)
             {
                 if (obj is GameObject go) gone.UnionWith(go.GetComponentsInChildren<Collider2D>(true));
                 else if (obj is Collider2D c) gone.Add(c);
             }
             if (gone.Count > 0) Physics2D.EndContacts(gone);
-            foreach (var (obj, _) in due) DestroyNow(obj);
+            foreach (Object obj in due) DestroyNow(obj);
             if (due.Count > 0)
             {
                 objects.RemoveAll(o => o.destroyed);

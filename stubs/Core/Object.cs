@@ -29,21 +29,13 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static void Destroy(Object obj) { Host.ScheduleDestroy(obj, 0); }
+        public static void Destroy(Object obj) { Host.ScheduleDestroy(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
             if (go != null) go.transform.root.gameObject.keepOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null, false, default, default);
-        }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return Instantiate(original, parent, false, default, default);
-        }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Instantiate(original, null, true, position, rotation);
@@ -121,7 +113,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return transformRef; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return active; } }
         public bool activeInHierarchy
         {
@@ -229,9 +220,7 @@ namespace UnityEngine
         public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
 
         public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectRef.GetComponentInParent<T>(); }
     }
 
@@ -249,7 +238,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
         public void StopCoroutine(string methodName) { Host.StopCoroutines(this, methodName); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
     }
 
@@ -272,7 +260,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentRef; } set { SetParent(value); } }
         public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform newParent) { SetParent(newParent, true); }

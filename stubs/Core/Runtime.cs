@@ -14,9 +14,8 @@ namespace UnityEngine
         public static float deltaTime { get; private set; } = 0.02f;
         public static float time { get { return (float)now; } }
         public static double timeAsDouble { get { return now; } }
-        public static int frameCount { get; private set; }
-        internal static void BeginFrame(float dt) { deltaTime = dt; now += dt; frameCount++; }
-        internal static void Reset() { now = 0; frameCount = 0; }
+        internal static void BeginFrame(float dt) { deltaTime = dt; now += dt; }
+        internal static void Reset() { now = 0; }
     }
 
     public static class Debug
@@ -26,7 +25,7 @@ namespace UnityEngine
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
     }
 
-    public enum KeyCode { None, A, D, S, W, Z, UpArrow, DownArrow }
+    public enum KeyCode { A, D, S, W, Z, UpArrow, DownArrow }
 
     public static class Input
     {
@@ -35,7 +34,7 @@ namespace UnityEngine
         static Vector3 pointer;
 
         /// <summary>Host: the pointer (mouse or touch) for the next frames.</summary>
-        public static void SetPointer(bool down, Vector3 position, int button = 0) { held[button] = down; pointer = position; }
+        public static void SetPointer(bool down, Vector3 position) { held[0] = down; pointer = position; }
         /// <summary>Host: hold or release a key.</summary>
         public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
 
@@ -47,7 +46,6 @@ namespace UnityEngine
         // As in Unity, a held mouse button counts as a key.
         public static bool anyKey { get { return keys.Count > 0 || held[0] || held[1] || held[2]; } }
 
-        internal static void BeginFrame() { }
         internal static void EndFrame() { Array.Copy(held, wasHeld, held.Length); }
         internal static void Reset() { Array.Clear(held, 0, 3); Array.Clear(wasHeld, 0, 3); keys.Clear(); pointer = Vector3.zero; }
     }
@@ -84,7 +82,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string version { get; set; } = "";
-        public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        public static string streamingAssetsPath { get; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "save");
     }
 
@@ -121,8 +119,9 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // The game ships no Resources assets here, so every path is missing.
-        public static T Load<T>(string path) where T : Object { return null; }
+        // The game ships no Resources assets here: a sprite's path loads a blank placeholder named by
+        // it, as the scene's other missing art.
+        public static T Load<T>(string path) where T : Object { return Sprite.Create(path) as T; }
     }
 
     public static class Handheld
@@ -130,11 +129,8 @@ namespace UnityEngine
         public static void Vibrate() { Console.WriteLine("(the phone vibrates)"); }
     }
 
-    public enum HideFlags { None = 0, DontSave = 52 }
+    public enum HideFlags { DontSave = 52 }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }
