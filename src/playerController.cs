@@ -324,6 +324,7 @@ public class playerController : MonoBehaviour
             else
             {
                 distance.x = 0;
+                anim.SetFloat("input_x", 0);
                 if (distance.y > .1f)
                 {
                     distance.y = distanceCap;

@@ -133,19 +133,20 @@ public class PlayerTests : Play
     public void Job05_DashGoesThreeUnitsOrStopsShortOfWall_PulsesBlocksButtonAndDamage()
     {
         Start();
-        Put(-1.5f, -10);
-        Wait(3.2f);
+        Do("touch 640 100 3.3");
+        Wait(0.2f);
         Button dash = Find("DashButton").GetComponent<Button>();
         Do("ui DashButton");
         Assert.False(dash.interactable);
         Wait(0.1f);
         Assert.True(playerController.pCon.transform.localScale.x > 1.1f);
         Wait(0.6f);
-        Near(1.5f, -10, PlayerAt);
+        Near(0, -11.5f, PlayerAt);
         Assert.Equal(100, Hp.playerCurrentHealth);
         Assert.True(dash.interactable);
         Assert.Equal(1, playerController.pCon.transform.localScale.x);
         Put(22, 0);
+        Do("tap 1000 360");
         Do("ui DashButton");
         Wait(0.6f);
         Near(23, 0, PlayerAt);
