@@ -25,7 +25,7 @@ public class blockDirectionDetection : MonoBehaviour
         {
             if (trigger == 4 || trigger == 1)
             {
-                if (other.gameObject.tag != "Player" || other.gameObject.tag != "enemy")
+                if (other.gameObject.tag != "Player" && other.gameObject.tag != "enemy")
                 {
                     vBlock = true;
                     triggerSide.TriggerEnteredVertical(trigger, true);
@@ -38,7 +38,7 @@ public class blockDirectionDetection : MonoBehaviour
 
             if (trigger == 2 || trigger == 3)
             {
-                if (other.gameObject.tag != "Player" || other.gameObject.tag != "enemy")
+                if (other.gameObject.tag != "Player" && other.gameObject.tag != "enemy")
                 {
                     hBlock = true;
                     triggerSide.TriggerEnteredHorizontal(trigger, true);
@@ -54,12 +54,12 @@ public class blockDirectionDetection : MonoBehaviour
     {
         if (!triggerSide.blockMoved)
         {
-            if (other.gameObject.tag != "Player" || other.gameObject.tag != "enemy")
+            if (other.gameObject.tag != "Player" && other.gameObject.tag != "enemy")
             {
                 if (trigger == 4 || trigger == 1)
                 {
 
-                    // Leaving clears this side's blocked flag and reports the side as free.
+                    // An obstacle leaving clears this side's flag and reports the side as free.
                     vBlock = false;
                     triggerSide.TriggerEnteredVertical(trigger, false);
                 }

@@ -85,7 +85,7 @@ public class dialogueManager : MonoBehaviour {
             if (Input.GetMouseButtonDown(0) && i > 10) {
                 Debug.Log("Skipping to next text.");
                 StartCoroutine(SkipToNextText(typewriterText, names));
-                break;
+                yield break;
             }
         }
         yield return new WaitUntil(() => Input.GetMouseButtonDown(0));

@@ -76,8 +76,11 @@ public class enemyJump : MonoBehaviour
 				//jump up/down
 				if (transform.position != jumpAim)
 				{
-					sfx.clip = sfxList[0];
-					sfx.Play();
+					if (!sfx.isPlaying)
+					{
+						sfx.clip = sfxList[0];
+						sfx.Play();
+					}
 					transform.position = Vector3.MoveTowards(transform.position, jumpAim, Time.deltaTime * speed);
 				}
 				//middle of jump

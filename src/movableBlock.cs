@@ -10,7 +10,7 @@ public class movableBlock : MonoBehaviour
     public bool blockMoved;
     public float tileSize = 1;
     // What stands on each side, indexed by sensor number 1 to 4; entry 0 is unused. A sensor
-    // reports blocked as something enters and free as it leaves, so the reports are counted.
+    // reports blocked as an obstacle enters and free as it leaves, so the reports are counted.
     private int[] blockers = new int[5];
 
     public void TriggerEnteredVertical(int trigger, bool blocked)

@@ -117,7 +117,7 @@ public class playerController : MonoBehaviour
             idleTimer = 7;
             transform.position = Vector3.MoveTowards(transform.position, pos, Time.deltaTime * speed);
         }
-        else if (transform.position != pos && onPlatform)
+        else if (transform.localPosition != pos && onPlatform)
         {
             isMoving = true;
             idleTimer = 7;

@@ -39,9 +39,9 @@ public class playerStats : MonoBehaviour
 
     void Update()
     {
-        // Rises at most one level per frame. A currentLevel at the end of toLevelUp would index
-        // past the array.
-        if (currentXPAmount >= toLevelUp[currentLevel])
+        // Rises at most one level per frame, up to the last entry of toLevelUp, which the XP bar
+        // also reads.
+        if (currentLevel < toLevelUp.Length - 1 && currentXPAmount >= toLevelUp[currentLevel])
         {
             LevelUp(currentLevel + 1);
         }

@@ -16,13 +16,15 @@ public class screenFader : MonoBehaviour
     public IEnumerator FadeToClear()
     {
         anim.SetTrigger("fadeIn");
-        // Wait equals layer 0's state length plus normalizedTime, read in the same frame the
-        // trigger is set.
-        yield return new WaitForSeconds(anim.GetCurrentAnimatorStateInfo(0).length + anim.GetCurrentAnimatorStateInfo(0).normalizedTime);
+        // The animator takes the trigger in its own update, so the fade's state is read at the end
+        // of the frame; the wait is what is left of it.
+        yield return new WaitForEndOfFrame();
+        yield return new WaitForSeconds(anim.GetCurrentAnimatorStateInfo(0).length * (1 - anim.GetCurrentAnimatorStateInfo(0).normalizedTime));
     }
     public IEnumerator FadeToBlack()
     {
         anim.SetTrigger("fadeOut");
-        yield return new WaitForSeconds(anim.GetCurrentAnimatorStateInfo(0).length + anim.GetCurrentAnimatorStateInfo(0).normalizedTime);
+        yield return new WaitForEndOfFrame();
+        yield return new WaitForSeconds(anim.GetCurrentAnimatorStateInfo(0).length * (1 - anim.GetCurrentAnimatorStateInfo(0).normalizedTime));
     }
 }

@@ -53,10 +53,24 @@ public class snakeMonster : MonoBehaviour
             }
             if (moveTimer <= 0)
             {
+                // Pieces destroyed since the last frame are dropped before the snake moves or
+                // decides its next move, so neither touches them; the last one left is the tail.
+                for (int i = bodyParts.Count - 1; i >= 0; i--)
+                {
+                    if (bodyParts[i] == null)
+                    {
+                        bodyParts.RemoveAt(i);
+                        bodyMove.RemoveAt(i);
+                    }
+                }
+                if (bodyParts.Count > 0)
+                {
+                    bodyParts[bodyParts.Count - 1].GetComponent<SpriteRenderer>().sprite = tail;
+                }
                 if (isMoving)
                 {
-                    //initial move
-                    if (bodyParts[bodyParts.Count - 1].transform.position != bodyMove[bodyParts.Count - 1])
+                    //initial move; with no body left, the head's own arrival ends it
+                    if (bodyParts.Count > 0 ? bodyParts[bodyParts.Count - 1].transform.position != bodyMove[bodyParts.Count - 1] : transform.position != nextMove)
                     {
                         //head
                         transform.position = Vector3.MoveTowards(transform.position, nextMove, Time.deltaTime * speed);

@@ -19,8 +19,9 @@ public class triggerActivated : MonoBehaviour
             triggerStatus = false;
             if(triggerActivatedVFX != null)
             {
-                // The effect is parented here, so destroying this object removes it too.
-                Instantiate(triggerActivatedVFX, gameObject.transform.position, Quaternion.Euler(Vector3.zero), gameObject.transform);
+                // The effect is parented here, or beside this object when it is destroyed, so that
+                // it outlives it.
+                Instantiate(triggerActivatedVFX, gameObject.transform.position, Quaternion.Euler(Vector3.zero), destroyObject ? gameObject.transform.parent : gameObject.transform);
             }
             if (destroyObject)
             {
@@ -31,7 +32,7 @@ public class triggerActivated : MonoBehaviour
         {  
             if (triggerActivatedVFX != null)
             {
-                Instantiate(triggerActivatedVFX, gameObject.transform.position, Quaternion.Euler(Vector3.zero), gameObject.transform);
+                Instantiate(triggerActivatedVFX, gameObject.transform.position, Quaternion.Euler(Vector3.zero), destroyObject ? gameObject.transform.parent : gameObject.transform);
             }
             if (destroyObject)
             {

@@ -63,9 +63,12 @@ public class triggerEnemyDeath : MonoBehaviour
                 Debug.Log("Added " + other.gameObject.name + " to the list of enemies to kill.");
             }
 
-            // This is set even when a jumping boss was skipped. The area cannot fire before any
-            // enemy has entered.
-            triggerStarted = true;
+            // Set once an enemy is listed, so a jumping boss that was skipped does not start the
+            // area. The area cannot fire before any enemy has entered.
+            if (enemies.Count > 0)
+            {
+                triggerStarted = true;
+            }
 
         }
     }

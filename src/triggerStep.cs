@@ -62,6 +62,7 @@ public class triggerStep : MonoBehaviour
             gameEventManager.geMan.PauseEverything();
         }
         triggerActive = true;
+        pauseTimer = 1.5f;
 
         // && binds tighter than ||. This fires if no item is needed, the item is held, or the
         // event is already set.
@@ -82,12 +83,12 @@ public class triggerStep : MonoBehaviour
             for(int i = 0; i < triggeredObject.Length; i++)
             {
                 // addOrDestroy needs an entry per triggeredObject. True activates the object, and
-                // false destroys it with the effect at its spot.
+                // false destroys it, if still there, with the effect at its spot.
                 if(addOrDestroy[i])
                 {
                     triggeredObject[i].SetActive(true);
                 }
-                else
+                else if (triggeredObject[i] != null)
                 {
                     if (destroyVfx != null)
                     {

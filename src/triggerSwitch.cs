@@ -69,11 +69,11 @@ public class triggerSwitch : MonoBehaviour {
                     Destroy(objectToRemove);
                 }
             }
-            // Once set, later attack hits are ignored.
+            // Once set, later attack hits and steps are ignored.
             if (oneTimeSwitch) {
                 switchActivated = true;
             }
-        } else if (other.tag == "Player" && stepSwitch) {
+        } else if (other.tag == "Player" && stepSwitch && !switchActivated) {
             sfxController.sfxCon.SwitchTrack(4);
             Instantiate(switchVFX, transform.position, Quaternion.Euler(Vector3.zero));
             if (thisSprite.sprite == switchStates[0]) {

@@ -11,10 +11,11 @@ public class EnemyTests : Play
     static Transform T(string name) => Find(name).transform;
     static int Scaled(float b, float m, float p) => (int)Math.Floor(b * Math.Pow(m, p));
 
-    void Floor2(bool dpad = false)
+    void Floor2(bool dpad = false, Action first = null)
     {
         Start(dpad);
         levelManager.levelMan.StageSelector(1);
+        first?.Invoke();
         Wait(1);
         for (int i = 0; i < 3; i++) { Do("click"); Wait(0.5f); }
         Wait(2.5f);
@@ -196,18 +197,31 @@ public class EnemyTests : Play
     [Fact]
     public void CentipedeHeadMovesByTilesAndBodyTrailsOneTileBehindWithTail()
     {
-        Floor2();
-        Transform[] parts = { T("Centipede"), T("Body 0"), T("Body 1"), T("Body 2") };
+        // The tail is killed while the snake still waits, before its first move.
+        Floor2(false, () => { Wait(0.1f); T("Body 2").GetComponent<enemyHealthManager>().HurtEnemy(99); });
+        Assert.Null(Find("Body 2"));
+        Transform[] parts = { T("Centipede"), T("Body 0"), T("Body 1") };
         Vector3 start = parts[0].position;
         float gap = 1;
         for (int i = 0; i < 500; i++)
         {
             Wait(0.02f);
-            for (int p = 1; p < 4; p++) gap = Math.Min(gap, Vector3.Distance(parts[p].position, parts[p - 1].position));
+            for (int p = 1; p < 3; p++) gap = Math.Min(gap, Vector3.Distance(parts[p].position, parts[p - 1].position));
         }
         Assert.True(Vector3.Distance(start, parts[0].position) >= 1);
         Assert.True(gap > 0.6f, "body pieces pile onto one tile, gap " + gap);
-        Assert.Equal("centipedeTail", parts[3].GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("centipedeTail", parts[2].GetComponent<SpriteRenderer>().sprite.name);
+        // The new tail killed mid-move, then the last piece: the piece in front takes the tail's
+        // sprite, and the snake, then the head alone, goes on.
+        for (int p = 2; p > 0; p--)
+        {
+            parts[p].GetComponent<enemyHealthManager>().HurtEnemy(99);
+            Wait(1.1f);
+            if (p > 1) Assert.Equal("centipedeTail", parts[p - 1].GetComponent<SpriteRenderer>().sprite.name);
+            start = parts[0].position;
+            Wait(3);
+            Assert.NotEqual(start, parts[0].position);
+        }
     }
 
     [Fact]

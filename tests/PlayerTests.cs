@@ -357,6 +357,10 @@ public class PlayerTests : Play
         Stats.XPAdd(1);
         Wait(0.1f);
         Assert.Equal(level + 1, Stats.currentLevel);
+        Stats.XPAdd(7000);
+        Until(() => !Stats.addingXp);
+        Wait(0.1f);
+        Assert.Equal(Stats.toLevelUp.Length - 1, Stats.currentLevel);
     }
 
     [Theory]

@@ -94,6 +94,9 @@ public class WorldTests : Play
         Put(9, 2.5f);
         Walk("up", 0.7f);
         Assert.False(Find("Lamp").activeSelf);
+        Find("StepSwitch").GetComponent<triggerSwitch>().oneTimeSwitch = true;
+        for (int i = 0; i < 2; i++) { Put(9, 2.5f); Walk("up", 0.7f); }
+        Assert.True(Find("Lamp").activeSelf);
     }
 
     [Fact]
@@ -112,8 +115,13 @@ public class WorldTests : Play
         Put(11, 4);
         Walk("right", 0.6f);
         Wait(0.1f);
+        Assert.True(gameEventManager.geMan.pauseToggle);
         Assert.Null(Find("LockedDoor"));
         Assert.Equal(-1, Inventory.inv.items[0].ID);
+        Wait(2);
+        Put(11, 4);
+        Walk("right", 0.6f);
+        Assert.Null(Find("DoorDust(Clone)"));
         Wait(2);
         Put(6, 0);
         Walk("right", 0.6f);
@@ -129,6 +137,9 @@ public class WorldTests : Play
         Put(13, 8);
         Walk("right", 1);
         Assert.Equal(new Vector3(15, 8, 0), At("PushBlock"));
+        // A slime on the far side is no obstacle.
+        var slime = Object.FindObjectsOfType<enemyMovement>()[0];
+        slime.transform.position = slime.nextMove = new Vector3(15, 6.5f, 0);
         Put(15, 10);
         Walk("down", 1);
         Assert.Equal(new Vector3(15, 7, 0), At("PushBlock"));
@@ -195,11 +206,10 @@ public class WorldTests : Play
         Do("ui YesButton");
         Wait(0.5f);
         Assert.True(In("ScreenFader", "fadeOut"));
-        Wait(0.7f);
-        Assert.True(In("ScreenFader", "black"));
-        Wait(1);
+        Wait(0.6f);
         Assert.Equal(Vector3.zero, PlayerAt);
-        Wait(2);
+        Assert.True(In("ScreenFader", "fadeIn"));
+        Wait(1);
         Assert.True(In("ScreenFader", "clear"));
         Assert.False(gameEventManager.geMan.pauseToggle);
         var enemies = Object.FindObjectsOfType<enemyHealthManager>();
