@@ -218,10 +218,19 @@ public class snakeMonster : MonoBehaviour
         if (other.gameObject.tag != "Player")
         {
             // Hitting anything other than the player snaps the head back to where the move began
-            // and retries shortly after.
+            // and retries shortly after; a body on the move steps back with it, so that no piece
+            // ends on the head.
             nextMove = new Vector3(lastMove.x, lastMove.y, this.transform.position.z);
             this.transform.position = new Vector3(lastMove.x, lastMove.y, this.transform.position.z);
             moveTimer = 0.1f;
+            for (int i = 0; isMoving && i < bodyParts.Count; i++)
+            {
+                if (bodyParts[i] != null)
+                {
+                    bodyParts[i].transform.position = bodyMove[i + 1];
+                }
+            }
+            isMoving = false;
         }
     }
 }
