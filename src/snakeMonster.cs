@@ -69,7 +69,8 @@ public class snakeMonster : MonoBehaviour
                 }
                 if (isMoving)
                 {
-                    //initial move; with no body left, the head's own arrival ends it
+                    //initial move
+                    // With no body left, the head's own arrival ends the move.
                     if (bodyParts.Count > 0 ? bodyParts[bodyParts.Count - 1].transform.position != bodyMove[bodyParts.Count - 1] : transform.position != nextMove)
                     {
                         //head

@@ -203,11 +203,15 @@ public class EnemyTests : Play
         Transform[] parts = { T("Centipede"), T("Body 0"), T("Body 1") };
         Vector3 start = parts[0].position;
         float gap = 1;
-        for (int i = 0; i < 500; i++)
+        Action<int> watch = frames =>
         {
-            Wait(0.02f);
-            for (int p = 1; p < 3; p++) gap = Math.Min(gap, Vector3.Distance(parts[p].position, parts[p - 1].position));
-        }
+            for (int i = 0; i < frames; i++)
+            {
+                Wait(0.02f);
+                for (int p = 1; p < 3; p++) gap = Math.Min(gap, Vector3.Distance(parts[p].position, parts[p - 1].position));
+            }
+        };
+        watch(500);
         Assert.True(Vector3.Distance(start, parts[0].position) >= 1);
         Assert.True(gap > 0.6f, "body pieces pile onto one tile, gap " + gap);
         Assert.Equal("centipedeTail", parts[2].GetComponent<SpriteRenderer>().sprite.name);
@@ -216,11 +220,7 @@ public class EnemyTests : Play
         do { a = parts[0].position; Wait(0.02f); b = parts[0].position; } while (a == b);
         Vector3 d = new Vector3(Math.Sign(b.x - a.x), Math.Sign(b.y - a.y), 0);
         T("DragonRoot(Clone)").position = new Vector3((float)Math.Round(b.x + d.x * 0.5f), (float)Math.Round(b.y + d.y * 0.5f), 0);
-        for (int i = 0; i < 150; i++)
-        {
-            Wait(0.02f);
-            for (int p = 1; p < 3; p++) gap = Math.Min(gap, Vector3.Distance(parts[p].position, parts[p - 1].position));
-        }
+        watch(150);
         Assert.True(gap > 0.6f, "body pieces pile onto the head, gap " + gap);
         // The new tail killed mid-move, then the last piece: the piece in front takes the tail's
         // sprite, and the snake, then the head alone, goes on.
