@@ -32,7 +32,7 @@ public class ItemData : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
 
     public void OnPointerClick(PointerEventData eventData)
     {
-            GameObject promptObject = Instantiate(Inventory.inv.inventoryPrompt, this.transform.position, Quaternion.Euler(Vector3.zero)) as GameObject;
+            GameObject promptObject = Instantiate(Inventory.inv.inventoryPrompt, this.transform.position, Quaternion.Euler(Vector3.zero));
             prompt = promptObject.GetComponentInChildren<Prompt>();
             prompt.Activate(item,isShop);
     }
@@ -85,7 +85,7 @@ public class ItemData : MonoBehaviour,IBeginDragHandler,IDragHandler,IEndDragHan
     {     
         // A new tooltip is made on every hover. ToolTip.Start later folds duplicates into the
         // first instance.
-        GameObject tooltipObject = Instantiate(Inventory.inv.toolTip, this.transform.position, Quaternion.Euler(Vector3.zero)) as GameObject;
+        GameObject tooltipObject = Instantiate(Inventory.inv.toolTip, this.transform.position, Quaternion.Euler(Vector3.zero));
         tooltip = tooltipObject.GetComponentInChildren<ToolTip>();
         tooltip.Activate(item);
     }

@@ -285,7 +285,7 @@ public class playerController : MonoBehaviour
             if (!trailRunning)
             {
                 trailRunning = true;
-                trailPos = Instantiate(fingerTrail, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 3)), Quaternion.Euler(Vector3.zero)) as GameObject;
+                trailPos = Instantiate(fingerTrail, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 3)), Quaternion.Euler(Vector3.zero));
             }
             else if(trailPos != null)
             {
@@ -293,7 +293,7 @@ public class playerController : MonoBehaviour
             }
             else
             {
-                trailPos = Instantiate(fingerTrail, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 3)), Quaternion.Euler(Vector3.zero)) as GameObject;
+                trailPos = Instantiate(fingerTrail, Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 3)), Quaternion.Euler(Vector3.zero));
             }
 
             lastMove = new Vector2(transform.position.x, transform.position.y);

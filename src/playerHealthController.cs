@@ -102,7 +102,7 @@ public class playerHealthController : MonoBehaviour
             if (damageDone - playerStat.armor > 0 && flashCounter <= 0)
             {
                 playerCurrentHealth -= damageDone - playerStat.armor;
-                GameObject hurtNumbers = Instantiate(damageNumbers, transform.position, Quaternion.Euler(Vector3.zero)) as GameObject;
+                GameObject hurtNumbers = Instantiate(damageNumbers, transform.position, Quaternion.Euler(Vector3.zero));
                 hurtNumbers.GetComponent<floatingNumbers>().damageNumber = damageDone - playerStat.armor;
                 hurtNumbers.GetComponent<floatingNumbers>().displayNumber.color = new Color(255, 0, 0);
                 Instantiate(damageEffect, transform.position, Quaternion.Euler(Vector3.zero));
@@ -134,11 +134,11 @@ public class playerHealthController : MonoBehaviour
         GetComponent<Animator>().Play("playerDead");
 
         yield return new WaitForSeconds(2);
-        GameObject ghost = Instantiate(ghostDog, transform.position, Quaternion.Euler(Vector3.zero)) as GameObject;
+        GameObject ghost = Instantiate(ghostDog, transform.position, Quaternion.Euler(Vector3.zero));
         yield return new WaitForSeconds(3f);
         // The game-over screen is parented to the canvas and its scale reset to 1 so it keeps its
         // size there.
-        GameObject goScreen = Instantiate(gameOver, levelManager.levelMan.canvas.transform.position, Quaternion.Euler(Vector3.zero)) as GameObject;
+        GameObject goScreen = Instantiate(gameOver, levelManager.levelMan.canvas.transform.position, Quaternion.Euler(Vector3.zero));
         goScreen.transform.SetParent(levelManager.levelMan.canvas.transform);
         goScreen.transform.localScale = new Vector3(1, 1, 1);
         Destroy(ghost);
@@ -175,7 +175,7 @@ public class playerHealthController : MonoBehaviour
             // Heals 8% of max rounded, e.g. max 150 gives 12. At full health the pickup is left in
             // place.
             int healthHealed = Mathf.RoundToInt(playerMaxHealth * .08f);
-            GameObject hurtNumbers = Instantiate(damageNumbers, transform.position, Quaternion.Euler(Vector3.zero)) as GameObject;
+            GameObject hurtNumbers = Instantiate(damageNumbers, transform.position, Quaternion.Euler(Vector3.zero));
             hurtNumbers.GetComponent<floatingNumbers>().optionalText = "+";
             hurtNumbers.GetComponent<floatingNumbers>().damageNumber = healthHealed;
             hurtNumbers.GetComponent<floatingNumbers>().displayNumber.color = new Color(0, 255, 0);

@@ -30,7 +30,7 @@ namespace TMPro.Examples
                     GameObject go = new GameObject();
                     go.transform.position = new Vector3(0, 0, 0);
 
-                    TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>() as TextMeshPro;
+                    TextMeshPro textMeshPro = go.AddComponent<TextMeshPro>();
 
                     textMeshPro.alignment = TextAlignmentOptions.Center;
                     textMeshPro.fontSize = 96;
@@ -43,7 +43,7 @@ namespace TMPro.Examples
                     // Create new GameObject
                     GameObject go = new GameObject();
                     go.transform.position = new Vector3(0, 0, 0);
-                    TextMesh textMesh = go.AddComponent<TextMesh>() as TextMesh;
+                    TextMesh textMesh = go.AddComponent<TextMesh>();
                     // The legacy TextMesh renders with its font's material, so material and font
                     // are set together.
                     textMesh.GetComponent<Renderer>().sharedMaterial = TheFont.material;
