@@ -53,7 +53,6 @@ using System.Collections;
                 // Jumps i to the closing '>' so half-typed tags never reach the text box; this
                 // pass leaves the text unchanged.
                 while (typewriterText[currentlyDisplayingText].Substring(i, 1) != ">") { i++; } //This auto skips past all the <> chunks. 
-                while (typewriterText[currentlyDisplayingText].Substring(i, 1) != ">") { i++; }
             }
             else
             {

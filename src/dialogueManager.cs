@@ -71,9 +71,6 @@ public class dialogueManager : MonoBehaviour {
                 while (typewriterText[currentlyDisplayingText].Substring(i, 1) != ">") {
                     i++;
                 }
-                while (typewriterText[currentlyDisplayingText].Substring(i, 1) != ">") {
-                    i++;
-                }
             }
             else {
                 dText.text = typewriterText[currentlyDisplayingText].Substring(0, i);

@@ -44,9 +44,6 @@ public class enemyBossFrog : MonoBehaviour {
             if (GetComponent<enemyHealthManager>().enemyCurrentHealth <= panicModeHp) {
                 sprite.color = new Color32(255, 170, 155, 255);
                 if (!panicMode) {
-                    attackTimerResetValue = attackTimerResetValue /2;
-                    // The halved value is overwritten, so panic always sets 3.5 seconds between
-                    // attacks.
                     attackTimerResetValue = 3.5f;
                     panicMode = true;
                 }
@@ -62,8 +59,6 @@ public class enemyBossFrog : MonoBehaviour {
             }
             if (!pause) {
                 attackTimer -= Time.deltaTime;
-                Vector3 movement = transform.position;
-                movement += xDir;
             }
             else {
                 timer -= Time.deltaTime;
