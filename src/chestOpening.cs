@@ -39,8 +39,8 @@ public class chestOpening : MonoBehaviour
             if (giveCoins == true)
             {
                 // Integer Range excludes the upper bound, so this gives 9 to 17 coins.
-                int randomNuber = Random.Range(9, 18);
-                StartCoroutine(gameEventManager.geMan.CoinSpawn(this.transform.position, randomNuber, .05f));
+                int coinCount = Random.Range(9, 18);
+                StartCoroutine(gameEventManager.geMan.CoinSpawn(this.transform.position, coinCount, .05f));
             }
             else
             {

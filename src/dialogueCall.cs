@@ -8,7 +8,7 @@ public class dialogueCall : MonoBehaviour {
     int xpToGive;
     public int difficulty;
     public GameObject damageNumbers;
-    int i;
+    int dialogueID;
     public string[] dialogue = new string[] { "one string", "two string", "red string", "blue string." };
     int randomNumber = 2;
     public bool findClue;
@@ -42,14 +42,14 @@ public class dialogueCall : MonoBehaviour {
         // Near a clue the player slows to 1.8 and searches; the band from 6.5 to 7.5 restores
         // speed 3, so leaving the area undoes it.
         if (findClue && !xpGiven && !isShop) {
-            float distanceInt = Vector3.Distance(transform.position, playerStats.pStats.gameObject.transform.position);
-            if (distanceInt <= 6.5f && playerController.pCon.anim.GetBool("isSearching") == false) {
+            float playerDistance = Vector3.Distance(transform.position, playerStats.pStats.gameObject.transform.position);
+            if (playerDistance <= 6.5f && playerController.pCon.anim.GetBool("isSearching") == false) {
                 playerController.pCon.anim.SetBool("isSearching", true);
                 playerController.pCon.speed = 1.8f;
                 UIManager.uiMan.statusValue.text = ("Something catches your attention.");
                 UIManager.uiMan.statusText.SetActive(true);
             }
-            if (distanceInt < 7.5f && distanceInt > 6.5f && playerController.pCon.anim.GetBool("isSearching") == true) {
+            if (playerDistance < 7.5f && playerDistance > 6.5f && playerController.pCon.anim.GetBool("isSearching") == true) {
                 playerController.pCon.speed = 3f;
                 playerController.pCon.anim.SetBool("isSearching", false);
             }
@@ -115,10 +115,10 @@ public class dialogueCall : MonoBehaviour {
         UIManager.uiMan.statusText.SetActive(false);
         // An empty names array is passed as null so the box shows no name plate.
         if (names.Length >= 1) {
-            dialogueManager.dman.ShowBox(i, dialogue, names);
+            dialogueManager.dman.ShowBox(dialogueID, dialogue, names);
         }
         else {
-            dialogueManager.dman.ShowBox(i, dialogue, null);
+            dialogueManager.dman.ShowBox(dialogueID, dialogue, null);
         }
         if (findClue && !isShop) {
             gameEventManager.geMan.XPFloatingNumbers(xpToGive);

@@ -118,7 +118,7 @@ public class triggerEnemyDeath : MonoBehaviour
     {
        
         // Unity's == treats destroyed objects as null, so killed enemies drop out here.
-        enemies.RemoveAll(GameObject => GameObject == null);
+        enemies.RemoveAll(enemy => enemy == null);
         //if enemies is empty
         if (enemies.Count == 0 && triggerStarted)
         {
