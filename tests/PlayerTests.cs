@@ -31,7 +31,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job01_HeldTouchWalksHalfStepsAlongStrongerAxisWithTrail_TapTurnsAndAttacks()
+    public void HeldTouchWalksHalfStepsAlongStrongerAxisWithTrail_TapTurnsAndAttacks()
     {
         Start();
         Do("touch 1000 200 1.1");
@@ -54,7 +54,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job02_DpadShownOnlyInItsScheme_KeysAndPadButtonsSetFacingAndWalk_ZAttacks()
+    public void DpadShownOnlyInItsScheme_KeysAndPadButtonsSetFacingAndWalk_ZAttacks()
     {
         Start();
         Assert.False(Find("Dpad").activeSelf);
@@ -80,7 +80,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job03_AttackOpensChestFlipsSwitchAndHurtsEnemyByDamagePlusBonus()
+    public void AttackOpensChestFlipsSwitchAndHurtsEnemyByDamagePlusBonus()
     {
         Start();
         Put(4.5f, 7);
@@ -101,7 +101,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job04_LockedAttackRefused_BarkPowerUpTeachesSavesVanishesAndStaysLearned()
+    public void LockedAttackRefused_BarkPowerUpTeachesSavesVanishesAndStaysLearned()
     {
         Start();
         Do("ui BarkButton");
@@ -130,7 +130,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job05_DashGoesThreeUnitsOrStopsShortOfWall_PulsesBlocksButtonAndDamage()
+    public void DashGoesThreeUnitsOrStopsShortOfWall_PulsesBlocksButtonAndDamage()
     {
         Start();
         Do("touch 640 100 3.3");
@@ -153,7 +153,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job06_HitPushesQuarterWithImmunity_WallReturnsToLastTile_UnmovedPushBlockDoesNot()
+    public void HitPushesQuarterWithImmunity_WallReturnsToLastTile_UnmovedPushBlockDoesNot()
     {
         Start();
         Put(0, -10);
@@ -175,7 +175,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job07_CoinsCount_CheckpointSaves_ExitAsksNoResumesYesLoadsNextFloor()
+    public void CoinsCount_CheckpointSaves_ExitAsksNoResumesYesLoadsNextFloor()
     {
         Start();
         Do("touch 1000 360 1.5");
@@ -205,7 +205,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job08_FullBellyRefusesSnack_HitFlashesPortraitAndBlocksHits_SnackHealsEightPercent()
+    public void FullBellyRefusesSnack_HitFlashesPortraitAndBlocksHits_SnackHealsEightPercent()
     {
         Start();
         Put(4, 0);
@@ -228,7 +228,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job09_DeathOffersAd_YesRevivesWithStageMusicThenReadyCloses_NoLoadsTitle()
+    public void DeathOffersAd_YesRevivesWithStageMusicThenReadyCloses_NoLoadsTitle()
     {
         Start();
         Put(0, -10);
@@ -254,7 +254,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job10_KillXpCountsUpAndPassingThresholdLevelsUpRefillsAndRaisesBonus()
+    public void KillXpCountsUpAndPassingThresholdLevelsUpRefillsAndRaisesBonus()
     {
         Start();
         Kill(Slime(false));
@@ -273,7 +273,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job11_HudShowsHealthLevelXp_StatusHidesAfterThreeSeconds_ZoomToggles()
+    public void HudShowsHealthLevelXp_StatusHidesAfterThreeSeconds_ZoomToggles()
     {
         Start();
         Wait(0.1f);
@@ -301,7 +301,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job12_CoinsOpenedChestLearnedAttackAndTakenPowerUpSurviveRestart()
+    public void CoinsOpenedChestLearnedAttackAndTakenPowerUpSurviveRestart()
     {
         Start();
         Do("touch 1000 360 1.5");
@@ -321,7 +321,7 @@ public class PlayerTests : Play
     }
 
     [Fact]
-    public void Job13_WhilePausedPlayerEnemiesTrapsAndTimersStandStill()
+    public void WhilePausedPlayerEnemiesTrapsAndTimersStandStill()
     {
         Start();
         Put(15, 0);
